@@ -1,0 +1,44 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace Ini
+{
+    /// <summary>
+    /// Thin wrapper over the Windows profile functions for one configuration file path.
+    /// </summary>
+    public class IniFile
+    {
+        public string path;
+
+        [DllImport("kernel32")]
+        private static extern long WritePrivateProfileString(string p0, string p1, string p2, string p3);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IniFile(string INIPath)
+        {
+            this.path = INIPath;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void IniWriteValue(string Section, string Key, string Value)
+        {
+            // The Windows call creates the file, section or key if absent; its result is ignored,
+            // so a failed write goes unnoticed.
+            WritePrivateProfileString(Section, Key, Value, this.path);
+        }
+
+        [DllImport("kernel32")]
+        private static extern int GetPrivateProfileString(string p0, string p1, string p2, StringBuilder p3, int p4, string p5);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string IniReadValue(string Section, string Key)
+        {
+            // Values longer than the 255-character buffer come back truncated; a missing key
+            // yields an empty string.
+            StringBuilder returnBuilder = new StringBuilder(0xff);
+            GetPrivateProfileString(Section, Key, "", returnBuilder, 0xff, this.path);
+            return returnBuilder.ToString();
+        }
+    }
+}
