@@ -1,7 +1,7 @@
 namespace Quatevia.Pmsi.Paprica.Tri
 {
 	using Quatevia.Pmsi.Paprica.Dgf.Metier;
-	using Quatevia.Pmsi.Paprica.Dgf.Metier.FicAppli;
+	using static Quatevia.Pmsi.Paprica.Dgf.Metier.FicAppli;
 	using Quatevia.Pmsi.Paprica.Dgf.Metier.Public;
 	using Quatevia.Pmsi.Paprica.Dgf.Metier.Utilite;
 	using QUATEVIA.API.PP.COMMUN.MAGIC;

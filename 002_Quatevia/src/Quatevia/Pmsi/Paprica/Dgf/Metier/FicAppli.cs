@@ -13,6 +13,19 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
         public static String bddPaprica = RepAppli.Bd + "BDDPaPRICA.mdb";
 
         /// <summary>
+        /// Nom du fichier de signature des fichiers produits
+        /// </summary>
+        public static String fic_analyse = "signature.txt";
+
+        /// <summary>
+        /// Librairies externes
+        /// </summary>
+        public class Dlls
+        {
+            public const String RAPSS = "librapss.dll";
+        }
+
+        /// <summary>
         /// Bare file names; Chainage holds the same names joined to the working folder.
         /// </summary>
         public class App
@@ -281,6 +294,117 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
             /// ficMedAtuEntreeIni
             /// </summary>
             public static String ficMedAtuEntreeIni = "o";
+
+            //------------ Fichiers produits ; RAPSS, ANO, LEG et STA finissent par une lettre
+            // qu'aucune autre ne prend, pour les motifs de Cst.Globales.extensionsZipDGF
+            /// <summary>
+            /// ficDgfDiff
+            /// </summary>
+            public static String ficDgfDiff = "c";
+            /// <summary>
+            /// ficDgfLogB
+            /// </summary>
+            public static String ficDgfLogB = "d";
+            /// <summary>
+            /// ficDgfRappssB
+            /// </summary>
+            public static String ficDgfRappssB = "p";
+            /// <summary>
+            /// ficDgfRappssDef
+            /// </summary>
+            public static String ficDgfRappssDef = "pd";
+            /// <summary>
+            /// ficDgfErrBloqB
+            /// </summary>
+            public static String ficDgfErrBloqB = "u";
+            /// <summary>
+            /// ficDgfErrNonBloqB
+            /// </summary>
+            public static String ficDgfErrNonBloqB = "v";
+            /// <summary>
+            /// ficDgfTRAB
+            /// </summary>
+            public static String ficDgfTRAB = "t";
+            /// <summary>
+            /// ficDgfSTAB
+            /// </summary>
+            public static String ficDgfSTAB = "q";
+            /// <summary>
+            /// ficDgfPrivPublicLEGTmp
+            /// </summary>
+            public static String ficDgfPrivPublicLEGTmp = "rt";
+            /// <summary>
+            /// ficDgfPrivPublicLEG
+            /// </summary>
+            public static String ficDgfPrivPublicLEG = "r";
+            /// <summary>
+            /// ficDgfPrivPublicLogLEG
+            /// </summary>
+            public static String ficDgfPrivPublicLogLEG = "w";
+            /// <summary>
+            /// ficDgfAnoB
+            /// </summary>
+            public static String ficDgfAnoB = "s";
+            /// <summary>
+            /// ficDgfAnoLogB
+            /// </summary>
+            public static String ficDgfAnoLogB = "x";
+            /// <summary>
+            /// ficDgfAnoErrB
+            /// </summary>
+            public static String ficDgfAnoErrB = "y";
+            /// <summary>
+            /// ficDgfRappCntPrivB
+            /// </summary>
+            public static String ficDgfRappCntPrivB = "pc";
+            /// <summary>
+            /// ficDgfRppsFilt
+            /// </summary>
+            public static String ficDgfRppsFilt = "fi";
+            /// <summary>
+            /// ficDgfRppsFiltTri
+            /// </summary>
+            public static String ficDgfRppsFiltTri = "ft";
+            /// <summary>
+            /// ficMedSplit
+            /// </summary>
+            public static String ficMedSplit = "zl";
+            /// <summary>
+            /// ficMedAtuSplit
+            /// </summary>
+            public static String ficMedAtuSplit = "zn";
+            /// <summary>
+            /// ficExport
+            /// </summary>
+            public static String ficExport = "ex";
+            /// <summary>
+            /// ficMed
+            /// </summary>
+            public static String ficMed = "z";
+            /// <summary>
+            /// ficHta
+            /// </summary>
+            public static String ficHta = "ha";
+            /// <summary>
+            /// ficDta
+            /// </summary>
+            public static String ficDta = "da";
+            /// <summary>
+            /// ficMedAtu
+            /// </summary>
+            public static String ficMedAtu = "za";
+            /// <summary>
+            /// ficHtaAtu
+            /// </summary>
+            public static String ficHtaAtu = "hu";
+            /// <summary>
+            /// ficDtaAtu
+            /// </summary>
+            public static String ficDtaAtu = "du";
+            /// <summary>
+            /// zip
+            /// </summary>
+            public static String zip = ".zip";
         }
 
         /// <summary>

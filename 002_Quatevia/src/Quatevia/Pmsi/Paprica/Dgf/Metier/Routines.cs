@@ -99,7 +99,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
         	// Nothing is shown when the ini file is missing.
         	if (Util.ExisteFichier(RepAppli.Demarrage + Cst.Globales.fichierIni))
         	{
-            	Ini.IniFile file = new Quatevia.Pmsi.Paprica.Dgf.Metier.Ini.IniFile(RepAppli.Demarrage + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x87bc) + Cst.Globales.fichierIni);
+            	Ini.IniFile file = new Ini.IniFile(RepAppli.Demarrage + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x87bc) + Cst.Globales.fichierIni);
                 Util.Affiche(file.IniReadValue(eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x87c2), sVarLg));
        		}
         }

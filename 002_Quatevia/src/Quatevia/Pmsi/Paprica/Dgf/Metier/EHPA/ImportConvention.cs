@@ -5,13 +5,8 @@ using System.Data.Odbc;
 using System.Data.OleDb;
 using System.Text;
 using System.Windows.Forms;
-using Quatevia.Exploit;
-using Quatevia.Securite;
 using Quatevia.Utils;
 using QUATEVIA.API.PP.UTILS.BD;
-using Lib.Access;
-using Lib.DaoUtil;
-using Lib.Window;
 using Quatevia.Pmsi.Paprica.Dgf.Metier.Utilite;
 
 namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA

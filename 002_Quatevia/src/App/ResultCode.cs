@@ -1,0 +1,8 @@
+namespace App
+{
+    internal enum ResultCode
+    {
+        Success,
+        Failure
+    }
+}

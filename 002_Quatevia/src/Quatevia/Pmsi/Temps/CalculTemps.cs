@@ -1,0 +1,9 @@
+namespace Quatevia.Pmsi.Temps
+{
+    /// <summary>
+    /// Calcul des temps de traitement ; le moteur ne fait que le créer.
+    /// </summary>
+    public class CalculTemps
+    {
+    }
+}
