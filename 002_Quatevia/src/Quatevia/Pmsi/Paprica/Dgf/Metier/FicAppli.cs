@@ -92,7 +92,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
             /// <summary>
             /// Trie après la normalisation
             /// </summary>
-            public static String FicAnoHospTrie = RepAppli.Wks + "AnoHopsTrie.txt";
+            public static String FicAnoHospTrie = RepAppli.Wks + "ANOHOSP.TXT";
             /// <summary>
             /// fichier de controle de la creation de nouvelle ligne AnoHosp
             /// </summary>
@@ -112,7 +112,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
             /// <summary>
             /// Fichier servant a mémoriser les numéros de sejours avant le trie , trie normal.
             /// </summary>
-            public static String FicHospPmsiTrie = RepAppli.Wks + "HospPmsiTrie.txt";
+            public static String FicHospPmsiTrie = RepAppli.Wks + "HOSP_PMSI.TXT";
             /// <summary>
             /// Ficher mémorisant le contenu des HospPmsi normalisé.
             /// </summary>
