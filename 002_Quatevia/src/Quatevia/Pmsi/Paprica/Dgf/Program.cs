@@ -13,6 +13,12 @@ namespace Quatevia.Pmsi.Paprica.Dgf
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // Comme sous Windows : une exception non gérée d'un événement est montrée dans la
+            // boîte standard ; l'écran principal reste ouvert, sauf si l'utilisateur abandonne.
+            Application.ThreadException += (sender, e) =>
+            {
+                if (new ThreadExceptionDialog(e.Exception).ShowDialog() == DialogResult.Abort) Application.Exit();
+            };
             Application.Run(new FormPrincipal());
         }
     }
