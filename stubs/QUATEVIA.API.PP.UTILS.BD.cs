@@ -1,10 +1,13 @@
 // Stand-in for the maker's Access database helper, over SQLite (Mono.Data.Sqlite). It opens the
 // file named after "Data Source=" in the connection string; the SQL it is given goes to SQLite
-// as it is.
+// as it is, except that, like the Access engine, it accepts a table-qualified column assigned by
+// an UPDATE ("set table.column =", and the same after a comma of the SET list): SQLite gets the
+// bare column.
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace QUATEVIA.API.PP.UTILS.BD
@@ -42,6 +45,10 @@ namespace QUATEVIA.API.PP.UTILS.BD
         /// </summary>
         public void doREQ_ACT(string sql, params object[] valeurs)
         {
+            if (Regex.IsMatch(sql, @"^\s*update\s", RegexOptions.IgnoreCase))
+            {
+                sql = Regex.Replace(sql, @"(\bset\s+|,\s*)\w+\.(\w+\s*=)", "$1$2", RegexOptions.IgnoreCase);
+            }
             using (SqliteConnection connexion = Ouvrir())
             using (SqliteCommand commande = new SqliteCommand(sql, connexion))
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -32,24 +33,32 @@ namespace Quatevia.Tests
         }
 
         [Fact]
-        public void ImportDesConventionsEpureChargeTableImportPuisSArreteALaTableDeTravail()
+        public void ImportDesConventionsPorteLeFournisseurInvalideDansErreursEtSArreteALEtape3()
         {
             AccesBD bd = Base();
+            bd.doREQ_ACT("delete from ERREURS");
             Moteur.FichierImportConvEHPA = Installation.Ecrire(RepAppli.Demarrage + "conventions.txt",
                 Convention(FinessValide) + "   ", "", Convention(FinessInvalide));
             bool retour = false;
+            List<string> textes = new List<string>();
 
-            var titres = BoitesMessage.Fermer(() => retour = Moteur.ImportFichierConvEHPA());
+            var titres = BoitesMessage.Fermer(() => retour = Moteur.ImportFichierConvEHPA(), textes);
 
             Assert.True(retour);
             Assert.True(Moteur.BooleenOKpourImportConvEHPA);
             Assert.Equal(new[] { Convention(FinessValide), Convention(FinessInvalide) }, File.ReadAllLines(FicAppli.ConvEHPA.ficImportEpure));
-            Assert.Contains("Ligne 2", File.ReadAllText(FicAppli.ConvEHPA.ficLogErr));
             Assert.True(File.Exists(FicAppli.ConvEHPA.ficCsvImportConvEHPA));
             Assert.Equal(new[] { FinessValide, FinessInvalide }, Colonne(bd, "select ID_FOURNISSEUR from table_import"));
             Assert.Equal(new[] { "31122025" }, Colonne(bd, "select distinct DATE_FIN_VALIDITE from table_import"));
-            // SQLite refuses the Access-style "set table.column" of the working table's update.
+            Assert.Equal(new[] { FinessInvalide }, Colonne(bd, "select ID_FOURNISSEUR from ERREURS"));
+            string log = File.ReadAllText(FicAppli.ConvEHPA.ficLogErr, Encoding.Default);
+            Assert.Contains("Ligne 2", log);
+            Assert.Contains(FinessInvalide + ";750100026;PEF0000001;120", log);
+            Assert.DoesNotContain(FinessValide, log);
             Assert.Equal(new[] { Cst.Globales.ResourceManager.GetString("titreErreurConvEHPA") }, titres);
+            Assert.Equal(new[] { Cst.Globales.ResourceManager.GetString("messageErreurConvEHPANonGenere")
+                + Cst.Globales.ResourceManager.GetString("etape3Verification")
+                + Cst.Globales.ResourceManager.GetString("messageErreurConvEHPANonGenere2") }, textes);
         }
 
         [Fact]
@@ -94,24 +103,6 @@ namespace Quatevia.Tests
 
             Assert.False(retour);
             Assert.Equal(new[] { "Sélection Finess HT" }, titres);
-        }
-
-        [Fact]
-        public void VerifierFinessPorteLesFournisseursInvalidesDansErreursEtLeLog()
-        {
-            AccesBD bd = Base();
-            bd.doREQ_ACT("delete from ERREURS");
-            bd.doREQ_ACT("drop table if exists table_import");
-            bd.doREQ_ACT("create table table_import (ID_FOURNISSEUR text, CODE_EHPAD_EHPA text, PEF text, CAPACITE text)");
-            bd.doREQ_ACT("insert into table_import values (?, 'E1', 'P1', '10'), (?, 'E2', 'P2', '20')", FinessValide, FinessInvalide);
-            File.Delete(FicAppli.ConvEHPA.ficLogErr);
-
-            Assert.Empty(BoitesMessage.Fermer(() => Assert.True(new ImportConvention().VerifierFiness())));
-
-            Assert.Equal(new[] { FinessInvalide }, Colonne(bd, "select ID_FOURNISSEUR from ERREURS"));
-            string log = File.ReadAllText(FicAppli.ConvEHPA.ficLogErr, Encoding.Default);
-            Assert.Contains(FinessInvalide + ";E2;P2;20", log);
-            Assert.DoesNotContain(FinessValide, log);
         }
 
         [Fact]
