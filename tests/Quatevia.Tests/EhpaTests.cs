@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Quatevia.Pmsi.Paprica.Dgf.Metier;
-using Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA;
 using QUATEVIA.API.PP.UTILS.BD;
 using Xunit;
 
