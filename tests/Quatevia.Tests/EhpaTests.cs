@@ -36,6 +36,8 @@ namespace Quatevia.Tests
         {
             AccesBD bd = Base();
             bd.doREQ_ACT("delete from ERREURS");
+            bd.doREQ_ACT("delete from ehpa_convention_2017");
+            bd.doREQ_ACT("insert into ehpa_convention_2017 values (2, 1, 'T1', 'GIR1', 73.5), (1, 1, 'T1', 'GIR1', 99)");
             Moteur.FichierImportConvEHPA = Installation.Ecrire(RepAppli.Demarrage + "conventions.txt",
                 Convention(FinessValide) + "   ", "", Convention(FinessInvalide));
             bool retour = false;
@@ -50,6 +52,7 @@ namespace Quatevia.Tests
             Assert.Equal(new[] { FinessValide, FinessInvalide }, Colonne(bd, "select ID_FOURNISSEUR from table_import"));
             Assert.Equal(new[] { "31122025" }, Colonne(bd, "select distinct DATE_FIN_VALIDITE from table_import"));
             Assert.Equal(new[] { FinessInvalide }, Colonne(bd, "select ID_FOURNISSEUR from ERREURS"));
+            Assert.Equal(new[] { "1;10.0", "0;73.5" }, Colonne(bd, "select ehpad || ';' || round(montant, 1) from ehpa_convention_2017 order by id_type_etablissement"));
             string log = File.ReadAllText(FicAppli.ConvEHPA.ficLogErr, Encoding.Default);
             Assert.Contains("Ligne 2", log);
             Assert.Contains(FinessInvalide + ";750100026;PEF0000001;120", log);

@@ -175,7 +175,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
             /// <summary>
             /// Chemin de log du fichier import epuré.
             /// </summary>
-            public static String ficLogEpure = RepAppli.Wks + "txt";
+            public static String ficLogEpure = RepAppli.Wks + "convEhpaImportEpure.log";
             /// <summary>
             /// Chemin du fichier import epuré.
             /// </summary>
@@ -227,7 +227,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
             /// <summary>
             /// Nom Fichier des ConvEHPA généré dans EHPA
             /// </summary>
-            public static String nomFicConvEhpaGenere = "InpHadConvEHPAA.csv";
+            public static String nomFicConvEhpaGenere = "InpHadConvEHPA.csv";
             /// <summary>
             /// Chemin Fichier des ConvEHPA généré dans EHPA à transmettre
             /// </summary>

@@ -169,9 +169,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
             string ms;
             try
             {
-                // The working table is emptied first, so the two updates below apply only to rows
-                // present at that moment.
-                bk.doREQ_ACT("delete from ehpa_convention_2017");
                 //petit rustine pour regler le probleme des supplement pef du spess 
                 bk.doREQ_ACT("update ehpa_convention_2017 set ehpa_convention_2017.ehpad=0 WHERE ehpa_convention_2017.id_type_etablissement=2");
 
@@ -267,6 +264,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
             string req_info_CONV_EHPA;
             int i;
             int j;
+            System.Collections.Generic.HashSet<string> idVerifies = new System.Collections.Generic.HashSet<string>();
 
             string ms;
 
@@ -280,6 +278,9 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                 writer.WriteLine(Cst.Globales.ResourceManager.GetString("Pef"));
                
 
+                // Les erreurs d'un import précédent sont effacées.
+                bk.doREQ_ACT("delete from ERREURS");
+
                 // On récupére les numéros Finess des établissements EHPAD dans notre fichier.
                 req_info_CONV_EHPA = "select ID_FOURNISSEUR,CODE_EHPAD_EHPA,PEF,CAPACITE from table_import";
                 datatable = bk.doREQ_SEL_DT(req_info_CONV_EHPA, StringResources.StringLookup.ynjP2KCq8(38710));
@@ -291,11 +292,10 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                     id_prov = dr[0].ToString();
 
                     // Si la clé de controle ne correspond pas, on insere la ligne erroné dans la table ERREUR.
-                    if (!Finess.VerifierFiness(id_prov))
+                    if (!Finess.VerifierFiness(id_prov) && idVerifies.Add(id_prov))
                     {
-                        // Every table_import row with this identifier is copied into ERREURS. If
-                        // the identifier appears on several rows, each occurrence reaches this
-                        // point again, so the rows are inserted and logged once more each time.
+                        // Every table_import row with this identifier is copied into ERREURS, once:
+                        // the later rows of the same identifier are skipped.
                         req_info_CONV_EHPA = "insert into ERREURS SELECT table_import.ID_FOURNISSEUR, table_import.CODE_EHPAD_EHPA, table_import.PEF, table_import.CAPACITE FROM table_import where ID_FOURNISSEUR = '" + EchapperSql(id_prov) + "'";
                         bk.doREQ_ACT(req_info_CONV_EHPA);
 
