@@ -25,6 +25,21 @@ namespace Quatevia.Tests
         }
 
         [Fact]
+        public void InitialiserRefuseUnFinessIllisibleEtUnHospPmsiCocheSansChemin()
+        {
+            Installation.CreerDossiers();
+            string nonNumerique = Installation.Ecrire(RepAppli.Demarrage + "rpss.txt", Installation.Enregistrement(170, 0, "RPS", 3, "75010002A"));
+            Assert.Empty(BoitesMessage.Fermer(() => Assert.False(Installation.Initialiser(nonNumerique))));
+
+            string court = Installation.Ecrire(RepAppli.Demarrage + "rpss.txt", "RPS7501");
+            Assert.Equal(new[] { "Moteur RecherchFinessFichierRPSS" }, BoitesMessage.Fermer(() => Assert.False(Installation.Initialiser(court))));
+
+            string rpss = Installation.Rpss();
+            var titres = BoitesMessage.Fermer(() => Assert.False(Moteur.Initialiser(rpss, "", "", "", "", true, Installation.Liste(0, "2026"), Installation.Liste(3, "Test", "M1", "M2", "M3"))));
+            Assert.Equal(new[] { "Erreur de fichier RPSS" }, titres);
+        }
+
+        [Fact]
         public void NettoyageVideWksEnGardantSesSousDossiersEtSupprimeLesDossiersFichcomp()
         {
             Installation.CreerDossiers();

@@ -220,9 +220,12 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
         public static bool Initialiser(string ficRpss, string fic2, string ficHospPmsi, string ficMed,
             string ficMedAtu, bool hospPmsiChecked, ComboBox annee, ComboBox periode)
         {
-            // The boolean returned by RechercheFinessFichierRPSS is ignored: a first line whose
-            // number is not all digits still lets initialisation continue with that value.
-            if (ficRpss != string.Empty && File.Exists(ficRpss)) RechercheFinessFichierRPSS(ficRpss);
+            // A first line whose FINESS number cannot be read or is not all digits stops the
+            // initialisation.
+            if (ficRpss != string.Empty && File.Exists(ficRpss))
+            {
+                if (!RechercheFinessFichierRPSS(ficRpss)) return false;
+            }
             else
             {
                 string message = "Aucun fichier RPSS n'est spécifié\nou le fichier spécifié n'est pas présent dans le répertoire indiqué.";
@@ -242,18 +245,14 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
                 if (hospPmsiChecked)
                 {
                     MoteurPublic.BoolHospPmsi = true;
-                    // With the HOSPPMSI option ticked but no path given, BoolHospPmsi stays true
-                    // with FichierHospPmsi unchanged; only a non-empty path that does not exist is
-                    // rejected.
-                    if (ficHospPmsi != string.Empty)
+                    // With the HOSPPMSI option ticked, an empty path is rejected like a missing
+                    // file.
+                    if (File.Exists(ficHospPmsi)) MoteurPublic.FichierHospPmsi = ficHospPmsi;
+                    else
                     {
-                        if (File.Exists(ficHospPmsi)) MoteurPublic.FichierHospPmsi = ficHospPmsi;
-                        else
-                        {
-                            string message = "Aucun fichier HOSPPMSI n'est spécifié\nou le fichier spécifié n'est pas présent dans le répertoire indiqué.";
-                            MessageBox.Show(message, "Erreur de fichier RPSS", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                            return false;
-                        }
+                        string message = "Aucun fichier HOSPPMSI n'est spécifié\nou le fichier spécifié n'est pas présent dans le répertoire indiqué.";
+                        MessageBox.Show(message, "Erreur de fichier RPSS", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        return false;
                     }
                 }
                 else
