@@ -17,8 +17,8 @@ namespace App
 
         /// <summary>
         /// Reads Moteur.FichierRPSS line by line and routes each record to the output or reject
-        /// file; the four counters are set whether or not the run completes, and the method always
-        /// returns true, so callers must inspect rejectedCount instead of the return value.
+        /// file; the four counters are set whether or not the run completes, and the method
+        /// returns true unless a file cannot be opened, so callers must inspect rejectedCount.
         /// </summary>
         public static bool SplitFile(string outputPath, string rejectPath, out int lineCount, out int writtenCount, out int rejectedCount, out int emptyCount)
         {
@@ -45,65 +45,77 @@ namespace App
                 while ((line = reader.ReadLine()) != null)
                 {
                     lineCount = lineCount + 1;
-                    // An empty line is counted apart and never reaches Substring, which would
-                    // throw on a line shorter than three characters.
-                    if (line.Length == 0)
+                    // A record that throws, too short or with a malformed date, goes to the reject
+                    // file with its line number, and the loop carries on with the next line.
+                    try
                     {
-                        emptyCount = emptyCount + 1;
-                    }
-                    else if (convertedTypes.Contains(line.Substring(0, 3)))
-                    {
-                        // The record date is read as day at offset 170, month at 172 and year at
-                        // 174 (four digits); a line shorter than 178 characters or with non-digits
-                        // there throws and ends the whole run in the catch below.
-                        recordDate = new DateTime(System.Convert.ToInt32(line.Substring(0xae, 4)), System.Convert.ToInt32(line.Substring(0xac, 2)), System.Convert.ToInt32(line.Substring(0xaa, 2)));
-                        // Converted types dated before the cutoff are rewritten into the current
-                        // layout; those on or after it are copied unchanged.
-                        if (recordDate < CutoffDate)
+                        // An empty line is counted apart and never reaches Substring, which would
+                        // throw on a line shorter than three characters.
+                        if (line.Length == 0)
                         {
-                            if (ConvertToCurrentFormat(line, out convertedLine) == ResultCode.Success)
+                            emptyCount = emptyCount + 1;
+                        }
+                        else if (convertedTypes.Contains(line.Substring(0, 3)))
+                        {
+                            // The record date is read as day at offset 170, month at 172 and year at
+                            // 174 (four digits); a line shorter than 178 characters or with non-digits
+                            // there throws and is rejected in the catch below.
+                            recordDate = new DateTime(System.Convert.ToInt32(line.Substring(0xae, 4)), System.Convert.ToInt32(line.Substring(0xac, 2)), System.Convert.ToInt32(line.Substring(0xaa, 2)));
+                            // Converted types dated before the cutoff are rewritten into the current
+                            // layout; those on or after it are copied unchanged.
+                            if (recordDate < CutoffDate)
                             {
-                                writer.WriteLine(convertedLine);
-                                writtenCount = writtenCount + 1;
+                                if (ConvertToCurrentFormat(line, out convertedLine) == ResultCode.Success)
+                                {
+                                    writer.WriteLine(convertedLine);
+                                    writtenCount = writtenCount + 1;
+                                }
+                                else
+                                {
+                                    // A record that fails conversion goes to the reject file with its
+                                    // line number, and the loop carries on with the next line.
+                                    rejectWriter.WriteLine(eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x807a) + lineCount + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x808e) + line + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x80bc));
+                                    rejectedCount = rejectedCount + 1;
+                                }
                             }
                             else
                             {
-                                // A record that fails conversion goes to the reject file with its
-                                // line number, and the loop carries on with the next line.
-                                rejectWriter.WriteLine(eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x807a) + lineCount + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x808e) + line + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x80bc));
-                                rejectedCount = rejectedCount + 1;
+                                writer.WriteLine(line);
+                                writtenCount = writtenCount + 1;
                             }
                         }
-                        else
+                        else if (dateLimitedTypes.Contains(line.Substring(0, 3)))
                         {
-                            writer.WriteLine(line);
-                            writtenCount = writtenCount + 1;
+                            recordDate = new DateTime(System.Convert.ToInt32(line.Substring(0xae, 4)), System.Convert.ToInt32(line.Substring(0xac, 2)), System.Convert.ToInt32(line.Substring(0xaa, 2)));
+                            // Date-limited types are the mirror case: they are kept only when dated
+                            // before the cutoff and rejected from the cutoff onwards.
+                            if (recordDate >= CutoffDate)
+                            {
+                                rejectWriter.WriteLine(eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x80c2) + lineCount + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x80d6) + line + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x8104));
+                                rejectedCount = rejectedCount + 1;
+                            }
+                            else
+                            {
+                                writer.WriteLine(line);
+                                writtenCount = writtenCount + 1;
+                            }
                         }
                     }
-                    else if (dateLimitedTypes.Contains(line.Substring(0, 3)))
+                    catch (Exception)
                     {
-                        recordDate = new DateTime(System.Convert.ToInt32(line.Substring(0xae, 4)), System.Convert.ToInt32(line.Substring(0xac, 2)), System.Convert.ToInt32(line.Substring(0xaa, 2)));
-                        // Date-limited types are the mirror case: they are kept only when dated
-                        // before the cutoff and rejected from the cutoff onwards.
-                        if (recordDate >= CutoffDate)
-                        {
-                            rejectWriter.WriteLine(eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x80c2) + lineCount + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x80d6) + line + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x8104));
-                            rejectedCount = rejectedCount + 1;
-                        }
-                        else
-                        {
-                            writer.WriteLine(line);
-                            writtenCount = writtenCount + 1;
-                        }
+                        rejectWriter.WriteLine(eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x810a) + lineCount + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x811e) + line + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x814c));
+                        rejectedCount = rejectedCount + 1;
                     }
                 }
             }
             catch (Exception)
             {
-                // Any exception stops the loop; the line being processed is logged once as
-                // rejected and the remaining lines are neither read nor counted. If opening a file
-                // fails, rejectWriter may still be null here and this call throws out of the
-                // method.
+                // A failure to open, read or write a file stops the loop; it is logged once as
+                // rejected, or thrown on when the reject file itself could not be opened.
+                if (rejectWriter == null)
+                {
+                    throw;
+                }
                 rejectWriter.WriteLine(eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x810a) + lineCount + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x811e) + line + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x814c));
                 rejectedCount = rejectedCount + 1;
             }
