@@ -231,7 +231,7 @@ public class Sauvegarde
                 System.IO.File.Copy(MoteurPublic.FichierMed, nomCheminFichier + FicAppli.Extensions.ficMedEntree);
             }
 
-            if (Moteur.OptionFichcompMed == OptionFichcompMed.AvecATUFichiersDistincts)
+            if (Moteur.OptionFichcompMed == OptionFichcompMed.AvecATUFichiersDistincts && MoteurPublic.boolFicMedAtu)
             {
                 System.IO.File.Copy(MoteurPublic.FichierMedAtuIni, nomCheminFichier + FicAppli.Extensions.ficMedAtuEntreeIni);
                 System.IO.File.Copy(MoteurPublic.FichierMedAtu, nomCheminFichier + FicAppli.Extensions.ficMedAtuEntree);
@@ -247,14 +247,12 @@ public class Sauvegarde
     {
         try
         {
-            // Both archives use the same timestamped base name; the name is kept in Moteur so it
-            // can be written into the signature file.
+            // Both archives use the same timestamped base name, followed by _IN or _OUT; the name
+            // is kept in Moteur so it can be written into the signature file.
             Moteur.NomFichierSauvegarde = Moteur.ChaineRacineNomTraitement + "_ZIP_" + Util.CalculChaineDateHeureTraitement();
 
-            string nomFichierArchiveIn = Moteur.NomFichierSauvegarde + FicAppli.Extensions.zip;
-            // The in and out archive names are identical, so both write to the same path in
-            // RepAppli.Sauvegarde.
-            string nomFichierArchiveOut = Moteur.NomFichierSauvegarde + FicAppli.Extensions.zip;
+            string nomFichierArchiveIn = Moteur.NomFichierSauvegarde + "_IN" + FicAppli.Extensions.zip;
+            string nomFichierArchiveOut = Moteur.NomFichierSauvegarde + "_OUT" + FicAppli.Extensions.zip;
             
             QuateviaZipNetLib SauvArchiveIn = new QuateviaZipNetLib();
             SauvArchiveIn.FolderToZip = RepAppli.WksSauvIn;
@@ -295,8 +293,8 @@ public class Sauvegarde
         // one sorted list.
         string cheminSauvZipIn = RepAppli.Wks + "SauvZipIn";
         string cheminSaveFileDatim = RepAppli.Wks + FicAppli.fic_analyse;
-        // Opened before the copy loop; an exception in that loop escapes before the try, so
-        // neither the finally close nor the cleanup runs.
+        // Opened before the copy loop, which runs inside the try, so a failed copy still closes
+        // the file and removes the temporary folder.
         sw = new StreamWriter(cheminSaveFileDatim, false, System.Text.Encoding.Default);
 
         files.AddRange(repWksSauvIn);
@@ -307,37 +305,37 @@ public class Sauvegarde
             Directory.CreateDirectory(cheminSauvZipIn);
         }
 
-        for (int i = 0; i < files.Count; i++)
-        {
-            string[] chemin = files[i].ToString().Split('\\');
-            string nomFichier = chemin[chemin.Length - 1];
-            const string BACK_FILE_EXTENSION = ".back";
-            const string REF47_FILE_EXTENSION = "_47.txt";
-            const string REF48_FILE_EXTENSION = "_48.txt";
-
-            // Files ending in ".back", "_47.txt" or "_48.txt" are left out of the fingerprint.
-            if (!nomFichier.EndsWith(BACK_FILE_EXTENSION) && !nomFichier.EndsWith(REF47_FILE_EXTENSION) &&
-                !nomFichier.EndsWith(REF48_FILE_EXTENSION))
-            {
-                // on écrase le fichier s'il en existe déjà un portant 
-                // le meme nom
-                if (System.IO.File.Exists(cheminSauvZipIn + "\\" + nomFichier))
-                {
-                    System.IO.File.Delete(cheminSauvZipIn + "\\" + nomFichier);
-                }
-
-                // Files from the in and out sets that share a name collide here: the later one,
-                // from the out set, replaces the earlier.
-                System.IO.File.Copy(files[i].ToString(), cheminSauvZipIn + "\\" + nomFichier);
-            }
-        }
-
-        string[] fichiersDirectory = System.IO.Directory.GetFiles(cheminSauvZipIn);
-        // Sorted so the fingerprint does not depend on the order Directory.GetFiles returns.
-        Array.Sort(fichiersDirectory);
-
         try
         {
+            for (int i = 0; i < files.Count; i++)
+            {
+                string[] chemin = files[i].ToString().Split('\\');
+                string nomFichier = chemin[chemin.Length - 1];
+                const string BACK_FILE_EXTENSION = ".back";
+                const string REF47_FILE_EXTENSION = "_47.txt";
+                const string REF48_FILE_EXTENSION = "_48.txt";
+
+                // Files ending in ".back", "_47.txt" or "_48.txt" are left out of the fingerprint.
+                if (!nomFichier.EndsWith(BACK_FILE_EXTENSION) && !nomFichier.EndsWith(REF47_FILE_EXTENSION) &&
+                    !nomFichier.EndsWith(REF48_FILE_EXTENSION))
+                {
+                    // on écrase le fichier s'il en existe déjà un portant 
+                    // le meme nom
+                    if (System.IO.File.Exists(cheminSauvZipIn + "\\" + nomFichier))
+                    {
+                        System.IO.File.Delete(cheminSauvZipIn + "\\" + nomFichier);
+                    }
+
+                    // Files from the in and out sets that share a name collide here: the later one,
+                    // from the out set, replaces the earlier.
+                    System.IO.File.Copy(files[i].ToString(), cheminSauvZipIn + "\\" + nomFichier);
+                }
+            }
+
+            string[] fichiersDirectory = System.IO.Directory.GetFiles(cheminSauvZipIn);
+            // Sorted so the fingerprint does not depend on the order Directory.GetFiles returns.
+            Array.Sort(fichiersDirectory);
+
             Moteur.ChaineSignatureDatim = UtilPOP.ControlIntegrite.CalculVersion(fichiersDirectory);
 
             // E 13616 Nouvelle routine de calcul du CTRL_CNAM 

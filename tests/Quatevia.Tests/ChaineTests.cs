@@ -7,6 +7,7 @@ using Quatevia.Pmsi.Paprica.Dgf.Metier;
 using Quatevia.Pmsi.Paprica.Dgf.Metier.Public;
 using Quatevia.Pmsi.Paprica.Tri;
 using QUATEVIA.API.PP.COMMUN.MAGIC;
+using StringResources;
 using Xunit;
 
 namespace Quatevia.Tests
@@ -103,6 +104,7 @@ namespace Quatevia.Tests
                 Installation.Ecrire(fichier, Path.GetFileName(fichier));
             }
             foreach (string ancienne in Directory.GetFiles(RepAppli.Sauvegarde)) File.Delete(ancienne);
+            Moteur.OptionFichcompMed = OptionFichcompMed.AvecATUFichiersDistincts;
             bool retour = true;
 
             var titres = BoitesMessage.Fermer(() => retour = Sauvegarde.SauvegardeFichiersTraitement());
@@ -112,14 +114,32 @@ namespace Quatevia.Tests
             string racine = Moteur.ChaineRacineNomTraitement;
             Assert.Equal(new[] { "f", "g", "h", "i", "j", "k" }.Select(extension => racine + extension), Directory.GetFiles(RepAppli.WksSauvIn).Select(Path.GetFileName).OrderBy(nom => nom));
             Assert.Contains(racine + FicAppli.Extensions.ficDgfRappssB, Directory.GetFiles(RepAppli.WksSauvOut).Select(Path.GetFileName));
-            string archive = Directory.GetFiles(RepAppli.Sauvegarde).Single();
-            using (ZipArchive zip = ZipFile.OpenRead(archive))
+            Assert.Equal(new[] { "_IN.zip", "_OUT.zip" }.Select(fin => Moteur.NomFichierSauvegarde + fin), Directory.GetFiles(RepAppli.Sauvegarde).Select(Path.GetFileName).OrderBy(nom => nom));
+            using (ZipArchive zipIn = ZipFile.OpenRead(RepAppli.Sauvegarde + Moteur.NomFichierSauvegarde + "_IN.zip"))
+            using (ZipArchive zipOut = ZipFile.OpenRead(RepAppli.Sauvegarde + Moteur.NomFichierSauvegarde + "_OUT.zip"))
             {
-                Assert.Contains(racine + FicAppli.Extensions.ficDgfRappssB, zip.Entries.Select(entree => entree.Name));
+                Assert.Contains(racine + FicAppli.Extensions.ficRPSSEntree, zipIn.Entries.Select(entree => entree.Name));
+                Assert.Contains(racine + FicAppli.Extensions.ficDgfRappssB, zipOut.Entries.Select(entree => entree.Name));
             }
             string[] fichiers = Directory.GetFiles(RepAppli.WksSauvIn).Concat(Directory.GetFiles(RepAppli.WksSauvOut)).ToArray();
             Array.Sort(fichiers.Select(Path.GetFileName).ToArray(), fichiers);
             Assert.Equal(UtilPOP.ControlIntegrite.CalculVersion(fichiers), Moteur.ChaineSignatureDatim);
+        }
+
+        [Fact]
+        public void FiltreRpssRejetteChaqueLigneIllisibleEtRemonteLOuvertureEchouee()
+        {
+            Installation.CreerDossiers();
+            Installation.Initialiser(Installation.Rpss());
+            Moteur.FichierRPSS = Installation.Ecrire(RepAppli.Demarrage + "rpss.txt", "X", "", "YY", Installation.Enregistrement(170, 0, "RPS", 3, Installation.Finess));
+
+            BoitesMessage.Fermer(() => PreTraitement.CreerFicRPSSFiltre());
+
+            string[] rejets = File.ReadAllLines(RepAppli.Wks + StringLookup.ynjP2KCq8(32208), Encoding.Default);
+            Assert.Equal(2, rejets.Length);
+            Assert.Contains("YY", rejets[1]);
+            Moteur.FichierRPSS = RepAppli.Demarrage + "absent.txt";
+            Assert.Throws<FileNotFoundException>(() => PreTraitement.CreerFicRPSSFiltre());
         }
 
         [Fact]
