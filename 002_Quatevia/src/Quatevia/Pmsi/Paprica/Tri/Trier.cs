@@ -398,6 +398,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			StreamReader lecteur = null;
 			StreamWriter ecrivain = null;
 			string ligne = null;
+			bool complet = false;
 
 			try
 			{
@@ -406,13 +407,13 @@ namespace Quatevia.Pmsi.Paprica.Tri
 				while ((ligne = lecteur.ReadLine()) != null)
 				{
 					// Keys compare as exact 20-character strings; a line shorter than position +
-					// 20 throws ArgumentOutOfRangeException, and the file swap in the finally
-					// block still runs.
+					// 20 throws ArgumentOutOfRangeException, and the original file is kept.
 					if (!cles.Contains(ligne.Substring(position, 20)))
 					{
 						ecrivain.WriteLine(ligne);
 					}
 				}
+				complet = true;
 			}
 			catch
 			{
@@ -428,14 +429,17 @@ namespace Quatevia.Pmsi.Paprica.Tri
 				{
 					ecrivain.Close();
 				}
-				// The original file is deleted and replaced by the filtered copy even when reading
-				// failed, so a partial .tmp can become the result. The .tmp copy is left in place.
-				if (File.Exists(fichier))
+				// The original file is replaced by the filtered copy only when the whole file was
+				// read. The .tmp copy is left in place.
+				if (complet)
 				{
-					File.Delete(fichier);
+					if (File.Exists(fichier))
+					{
+						File.Delete(fichier);
+					}
+					File.Copy(fichier + ".tmp", fichier);
+					File.Delete(fichier + ".bak");
 				}
-				File.Copy(fichier + ".tmp", fichier);
-				File.Delete(fichier + ".bak");
 			}
 		}
 

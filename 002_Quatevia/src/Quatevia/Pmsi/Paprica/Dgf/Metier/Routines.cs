@@ -45,6 +45,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
                     }
                     catch
                     {
+                        reader.Close();
                         return false;
                     }
                 }
@@ -82,9 +83,9 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
             }
             catch (Exception exception)
             {
-                // The rethrown exception adds a message but passes the inner exception of the
-                // failure, not the failure itself, so the original stack trace is lost.
-                throw new Exception(eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x874c) + Environment.NewLine + exception.Message, exception.InnerException);
+                // The rethrown exception adds a message and keeps the failure as its inner
+                // exception.
+                throw new Exception(eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x874c) + Environment.NewLine + exception.Message, exception);
             }
         }
 
