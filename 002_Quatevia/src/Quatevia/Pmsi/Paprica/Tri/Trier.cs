@@ -93,12 +93,13 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 			catch (Exception exception)
 			{
-				// Failures are shown to the user and swallowed, so the caller still runs the sort,
-				// with whatever script file exists.
+				// Failures are shown to the user and thrown on, so the caller never runs the sort
+				// on a partial or stale script.
 				string text = "Une exception s'est produite lors de la création des filtres triés RPSS.";
 				text = text + Environment.NewLine + Environment.NewLine;
 				text = text + exception.Message;
 				MessageBox.Show(text, MsgBoxAppli.MsgCapFileCreate, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				throw;
 			}
 			finally
 			{
@@ -551,6 +552,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 				text = text + Environment.NewLine + Environment.NewLine;
 				text = text + exception.Message;
 				MessageBox.Show(text, "Erreur", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				throw;
 			}
 			finally
 			{
@@ -677,6 +679,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			{
 				string text = "Une exception s'est produite lors du tri du fichier CDS." + exception.Message;
 				MessageBox.Show(text, "Erreur", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				throw;
 			}
 			finally
 			{
@@ -757,6 +760,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			{
 				string text = "Une exception s'est produite lors du tri du fichier CDS de l'étape 2." + exception.Message;
 				MessageBox.Show(text, "Erreur", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				throw;
 			}
 			finally
 			{
@@ -805,6 +809,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			{
 				string text = "Une exception s'est produite lors du tri du fichier CDS de création des doublons." + Environment.NewLine + "Vous devez tout d'abord sauvegarder les documents en cours puis fermer l'application.";
 				MessageBox.Show(text, "Erreur", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				throw;
 			}
 			finally
 			{
