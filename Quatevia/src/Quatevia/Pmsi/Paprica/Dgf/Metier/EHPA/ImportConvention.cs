@@ -52,7 +52,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
         /// </summary>
         public static bool CreerFicCsvConvEHPA()
         {
-            any2cvs.AnyToCsv os = new any2cvs.AnyToCsv();
+            any2csv.AnyToCsv os = new any2csv.AnyToCsv();
             string ks;
             try
             {

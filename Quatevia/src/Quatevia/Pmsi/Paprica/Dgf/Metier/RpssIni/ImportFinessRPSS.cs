@@ -25,7 +25,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.RpssIni
         /// </summary>
         public bool ImporterFichierFINESSEHPA()
         {
-            any2cvs.AnyToCsv os = new any2cvs.AnyToCsv();
+            any2csv.AnyToCsv os = new any2csv.AnyToCsv();
             try
             {
                 if (os.lance_any2csv(Moteur.FichierRPSSFiltre, FicAppli.RPSS.nomFicCsvImportRPSSEHPA, RepAppli.Fmt, FicAppli.RPSS.ficFmtRPSSEHPA) == 0

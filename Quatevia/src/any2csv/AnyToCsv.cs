@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using Quatevia.Pmsi.Paprica.Dgf.Metier;
 using Quatevia.Pmsi.Paprica.Dgf.Metier.Utilite;
 
-namespace any2cvs
+namespace any2csv
 {
     public class AnyToCsv
     {
