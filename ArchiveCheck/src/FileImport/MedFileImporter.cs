@@ -6,10 +6,6 @@ namespace FileImport;
 
 internal class MedFileImporter
 {
-  /// <summary>
-  /// Not inlined, so this method keeps its own stack frame.
-  /// </summary>
-  [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
   public static bool ImportMedFiles()
   {
     // The four imports run in sequence; the first exception skips the rest, leaving earlier

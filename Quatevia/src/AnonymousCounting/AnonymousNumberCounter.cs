@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 
@@ -13,7 +12,6 @@ namespace AnonymousCounting
 	/// </summary>
 	internal class AnonymousNumberCounter
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool CountDistinctAnonymousNumbers()
 		{
 			Hashtable hashtable = null;

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -14,13 +13,11 @@ namespace Ini
         [DllImport("kernel32")]
         private static extern long WritePrivateProfileString(string p0, string p1, string p2, string p3);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IniFile(string INIPath)
         {
             this.path = INIPath;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void IniWriteValue(string Section, string Key, string Value)
         {
             // The Windows call creates the file, section or key if absent; its result is ignored,
@@ -31,7 +28,6 @@ namespace Ini
         [DllImport("kernel32")]
         private static extern int GetPrivateProfileString(string p0, string p1, string p2, StringBuilder p3, int p4, string p5);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string IniReadValue(string Section, string Key)
         {
             // Values longer than the 255-character buffer come back truncated; a missing key

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 using System.Xml;
 using Quatevia.Pmsi.Paprica.Dgf.Metier.Utilite;
 using UtilPOP;
@@ -13,7 +12,6 @@ namespace StartupChecks
 	/// </summary>
 	internal class IntegrityChecker
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool ValidateXmlVersion(string expectedVersion)
 		{
 			string version = string.Empty;
@@ -60,7 +58,6 @@ namespace StartupChecks
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string ComputeFileVersion(string basePath)
 		{
 			// Every file is checked before deciding, so the message lists all missing files at

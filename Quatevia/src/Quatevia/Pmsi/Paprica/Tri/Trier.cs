@@ -8,7 +8,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 	using System;
 	using System.Collections;
 	using System.IO;
-	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
 	using System.Text;
 	using System.Windows.Forms;
@@ -18,7 +17,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 		[DllImport("Trific.dll", EntryPoint="trific", CallingConvention=CallingConvention.Cdecl)]
 		private static extern int Trific(string fichierScript, out ulong nbLus, out ulong nbEcrits);
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static int CreaFicRpssFiltreTrie()
 		{
 			ulong nbLus;
@@ -31,7 +29,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			return retour;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void CreaScriptTriRpss(string fichierScript, string fichierEntree, string fichierSortie)
 		{
 			FileStream flux = null;
@@ -114,7 +111,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool TrtAnoHosp()
 		{
 			ulong nbLus1;
@@ -181,7 +177,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void VerifCrcAnoHosp(string fichierEntree, string fichierValide)
 		{
 			string fichierRejets = string.Empty;
@@ -215,7 +210,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void ControleAnoHosp(string fichierEntree, string fichierSortie)
 		{
 			StreamReader lecteur = null;
@@ -257,7 +251,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void ConvertirAnoHospFormat6(string fichierEntree, string fichierSortie)
 		{
 			StreamReader lecteur = null;
@@ -316,7 +309,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void SeparerCrcAnoHosp(string fichierEntree, string fichierValide, string fichierRejets)
 		{
 			StreamReader lecteur = null;
@@ -365,7 +357,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void TraiterDoublonsAnoHosp(string fichierTrie, string fichierDoublons)
 		{
 			try
@@ -393,7 +384,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void SupprimerLignes(string fichier, ArrayList cles, int position)
 		{
 			StreamReader lecteur = null;
@@ -444,7 +434,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static ArrayList LireCles(string fichier, int position)
 		{
 			StreamReader lecteur = null;
@@ -482,7 +471,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void TraiterDoublonsAnoPmsi(string fichierTrie, string fichierDoublons, ulong nbLus1, ulong nbEcrits1, ulong nbLus2, ulong nbEcrits2)
 		{
 			try
@@ -516,7 +504,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void CreaScriptTriAnoHospNoAdmin(string fichierScript, string fichierEntree, string fichierSortie)
 		{
 			FileStream flux = null;
@@ -567,7 +554,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void CreaScriptTriAnoHospDoublons(string fichierScript, string fichierEntree, string fichierSortie, string fichierDoublons)
 		{
 			FileStream flux = null;
@@ -617,7 +603,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool TrtHospPmsi()
 		{
 			if (!MoteurPublic.BoolHospPmsi)
@@ -644,7 +629,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			return true;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void CreaScriptTriHospPmsi(string fichierScript, string fichierEntree, string fichierSortie)
 		{
 			FileStream flux = null;
@@ -694,7 +678,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool TriAnoPmsi(string fichierLog, string fichierErr)
 		{
 			Util.TriAnoPmsi(fichierLog);
@@ -727,7 +710,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			return true;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void CreaScriptTriAnoPmsi(string fichierScript, string fichierEntree, string fichierSortie)
 		{
 			FileStream flux = null;
@@ -775,7 +757,6 @@ namespace Quatevia.Pmsi.Paprica.Tri
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void CreaScriptTriAnoPmsiDoublons(string fichierScript, string fichierEntree, string fichierSortie, string fichierDoublons)
 		{
 			FileStream flux = null;

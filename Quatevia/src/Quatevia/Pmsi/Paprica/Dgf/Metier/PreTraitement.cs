@@ -7,7 +7,6 @@ using Quatevia.Pmsi.Paprica.Dgf.Metier.Metier.EHPA;
 using Quatevia.Pmsi.Paprica.Dgf.Metier.Utilite;
 using QUATEVIA.API.PP.HAD.PAPRICA;
 using QUATEVIA.API.PP.UTILS;
-using System.Runtime.CompilerServices;
 
 namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 {
@@ -17,7 +16,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 		/// Steps run in order and stop at the first failure: folders must exist and be emptied
 		/// before the filtered summary file is written into the work folder.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool LancerPreTraitement()
 		{
 			if (!PreTraitement.PrepareDirectories())
@@ -35,7 +33,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 			return true;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static bool PrepareDirectories()
 		{
 			string text;
@@ -93,7 +90,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool FiltrerFichierRPSS()
 		{
 			long num = 0L;
@@ -129,7 +125,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 			return true;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static long CreerFicRPSSFiltre()
 		{
 			long num = 0L;
@@ -182,7 +177,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 		/// Copies a text file line by line in the default ANSI code page, converting each line to
 		/// upper case.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ConvertFileToUpperCase(string sourcePath, string targetPath)
 		{
 			StreamReader streamReader = null;

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace Quatevia.Pmsi.Paprica.Dgf.Metier
@@ -16,12 +15,10 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 
         public static ToolStripStatusLabel Etape
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return StatusLabel;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 StatusLabel = value;
@@ -30,12 +27,10 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 
         public static Cursor Curseur
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return CurrentCursor;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 CurrentCursor = value;
@@ -46,7 +41,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
         /// DoEvents lets the form repaint the label while the caller keeps the UI thread busy; it
         /// also runs pending user input, so that code can run during the step.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Renseigne(string texte)
         {
             Etape.Text = texte;
@@ -57,14 +51,12 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
         /// Only stores the cursor in a static field; the shown code does not apply it to any
         /// control.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Renseigne(Cursor curseur)
         {
             Curseur = curseur;
             Application.DoEvents();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Renseigne(string texte, Cursor curseur)
         {
             Etape.Text = texte;

@@ -1,6 +1,5 @@
 using Ini;
 using System;
-using System.Runtime.CompilerServices;
 
 namespace Quatevia.Pmsi.Paprica.Dgf.Metier.Anonymisation
 {
@@ -10,7 +9,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.Anonymisation
     /// </summary>
     public class GenererRAPSS
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool AppelLibRapss()
         {
             string path;
@@ -59,7 +57,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.Anonymisation
         /// Builds the folder and file names for the chosen year; the file name is the period's
         /// entry from the table followed by the year.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void ControlerAnnee(out string cheminRepTableau, out string nomTableauFichier)
         {
             // The table is filled only for one year value. For any other year it stays null and

@@ -2,7 +2,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.Metier.EHPA
 {
     using Quatevia.Pmsi.Paprica.Dgf.Metier;
     using Quatevia.Pmsi.Paprica.Dgf.Metier.Utilite;
-    using System.Runtime.CompilerServices;
     using System.Windows.Forms;
 
     /// <summary>
@@ -10,7 +9,6 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.Metier.EHPA
     /// </summary>
     public class TraiterEHPA
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool TraitementFinessEHPA()
         {
             Suivi.Renseigne(StringResources.StringLookup.GetString(0x45F6), Cursors.WaitCursor);
