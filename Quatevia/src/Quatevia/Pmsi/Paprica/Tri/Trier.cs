@@ -49,43 +49,18 @@ namespace Quatevia.Pmsi.Paprica.Tri
 					// 152 in place of 135, so the two layouts differ in length.
 					ecrivain.WriteLine("F " + fichierEntree + ",(A8,X9,A6,X135),HDR=(0)");
 					ecrivain.WriteLine("S SORT FIELDS=(1,8,CH,A,9,6,ZD,A,135,3,CH,A) " + fichierSortie + ",SIZE=E30000000,WORK=2");
-					StreamWriter ecrivainOutfil = ecrivain;
-					// The quotes are built as char elements so that the script line reads
-					// FNAMES=/"INPUT"/ with literal double quotes.
-					object[] morceaux = new object[9];
-					morceaux[0] = "O OUTFIL FNAMES=/";
-					morceaux[1] = '"';
-					morceaux[2] = "INPUT";
-					morceaux[3] = '"';
-					morceaux[4] = "/,HDR1=(";
-					morceaux[5] = '"';
-					morceaux[6] = "FINFIL";
-					morceaux[7] = '"';
-					morceaux[8] = "),FTOV,TRAN=ATOE";
-					ecrivainOutfil.WriteLine(string.Concat(morceaux));
-					ecrivain.WriteLine(string.Concat("     STARTREC=1,OUTREC=(1,", 41, ",CRLF)"));
-					// 0x69 is 105, the same start record used in the non-public branch.
-					ecrivain.WriteLine(string.Concat("     NODETAIL,STARTREC=", 0x69, ",OUTREC=(1,156,CRLF)"));
-					ecrivain.WriteLine(string.Concat("     NODETAIL,STARTREC=110,OUTREC=(1,", 158, ",CRLF)"));
+					ecrivain.WriteLine("O OUTFIL FNAMES=/\"INPUT\"/,HDR1=(\"FINFIL\"),FTOV,TRAN=ATOE");
+					ecrivain.WriteLine("     STARTREC=1,OUTREC=(1,41,CRLF)");
+					ecrivain.WriteLine("     NODETAIL,STARTREC=105,OUTREC=(1,156,CRLF)");
+					ecrivain.WriteLine("     NODETAIL,STARTREC=110,OUTREC=(1,158,CRLF)");
 				}
 				else
 				{
 					ecrivain.WriteLine("F " + fichierEntree + ",(A8,X9,A6,X152),HDR=(0)");
 					ecrivain.WriteLine("S SORT FIELDS=(1,8,CH,A,9,6,ZD,A,152,3,CH,A) " + fichierSortie + ",SIZE=E30000000,WORK=2");
-					StreamWriter ecrivainOutfil = ecrivain;
-					object[] morceaux = new object[9];
-					morceaux[0] = "O OUTFIL FNAMES=/";
-					morceaux[1] = '"';
-					morceaux[2] = "INPUT";
-					morceaux[3] = '"';
-					morceaux[4] = "/,HDR1=(";
-					morceaux[5] = '"';
-					morceaux[6] = "FINFIL";
-					morceaux[7] = '"';
-					morceaux[8] = "),FTOV,TRAN=ATOE";
-					ecrivainOutfil.WriteLine(string.Concat(morceaux));
-					ecrivain.WriteLine(string.Concat("     STARTREC=1,OUTREC=(1,", 41, ",CRLF)"));
-					ecrivain.WriteLine(string.Concat("     NODETAIL,STARTREC=105,OUTREC=(1,", 50, ",CRLF)"));
+					ecrivain.WriteLine("O OUTFIL FNAMES=/\"INPUT\"/,HDR1=(\"FINFIL\"),FTOV,TRAN=ATOE");
+					ecrivain.WriteLine("     STARTREC=1,OUTREC=(1,41,CRLF)");
+					ecrivain.WriteLine("     NODETAIL,STARTREC=105,OUTREC=(1,50,CRLF)");
 				}
 			}
 			catch (Exception exception)
@@ -226,7 +201,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 					// A line whose type field at offset 16 is ET1 must carry this exact
 					// 17-character value at offset 20; any other value writes the message to the
 					// output file, shows it, and aborts the whole treatment.
-					if ((ligne.Substring(0x10, 3) == "ET1") && (ligne.Substring(20, 0x11) != "J000000000000000Z"))
+					if ((ligne.Substring(16, 3) == "ET1") && (ligne.Substring(20, 17) != "J000000000000000Z"))
 					{
 						ecrivain.WriteLine(message);
 						MessageBox.Show(message, MsgBoxAppli.MsgCapErreur, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -267,25 +242,14 @@ namespace Quatevia.Pmsi.Paprica.Tri
 					// line shorter than 8 characters throws here.
 					if (ligne.Substring(0, 8) != "ANOHOSP5")
 					{
-						// A 163-character line is widened to 186 by inserting 16 characters after
-						// offset 16 and 10 after offset 76, then appending 18 spaces: 163 + 16 +
-						// 10 + 18 = 187 would overshoot, so note that Substring(0x4c) keeps 87
-						// characters and the result is 16 + 16 + 60 + 10 + 87 + 8 + 10 = 207.
-						// Lines of any other length except 186 are dropped silently.
-						if (ligne.Length == 0xa3)
+						// A 163-character line is widened to 207: 16 characters are inserted after
+						// offset 16 and 10 after offset 76, and 18 spaces are appended. A line of 186
+						// characters is copied as it is; lines of any other length are dropped silently.
+						if (ligne.Length == 163)
 						{
-							StreamWriter ecrivainLigne = ecrivain;
-							string[] morceaux = new string[7];
-							morceaux[0] = ligne.Substring(0, 0x10);
-							morceaux[1] = "        00000000";
-							morceaux[2] = ligne.Substring(0x10, 60);
-							morceaux[3] = "0000000000";
-							morceaux[4] = ligne.Substring(0x4c);
-							morceaux[5] = "".PadLeft(8);
-							morceaux[6] = "".PadLeft(10);
-							ecrivainLigne.WriteLine(string.Concat(morceaux));
+							ecrivain.WriteLine(ligne.Substring(0, 16) + "        00000000" + ligne.Substring(16, 60) + "0000000000" + ligne.Substring(76) + "".PadLeft(8) + "".PadLeft(10));
 						}
-						else if (ligne.Length == 0xba)
+						else if (ligne.Length == 186)
 						{
 							ecrivain.WriteLine(ligne);
 						}
@@ -326,7 +290,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 					// The 8 characters at offset 8 must equal the signature computed over
 					// everything from offset 16 onward; any change to the line after offset 16
 					// sends it to the reject file.
-					if (MagicSign.MagicSign_8(ligne.Substring(0x10)) != ligne.Substring(8, 8))
+					if (MagicSign.MagicSign_8(ligne.Substring(16)) != ligne.Substring(8, 8))
 					{
 						ecrivainRejets.WriteLine(ligne);
 					}
@@ -475,9 +439,9 @@ namespace Quatevia.Pmsi.Paprica.Tri
 		{
 			try
 			{
-				// For this file the duplicate key is the 20 characters at offset 22 (0x16).
-				ArrayList cles = LireCles(fichierDoublons, 0x16);
-				SupprimerLignes(fichierTrie, cles, 0x16);
+				// For this file the duplicate key is the 20 characters at offset 22.
+				ArrayList cles = LireCles(fichierDoublons, 22);
+				SupprimerLignes(fichierTrie, cles, 22);
 				Util.EcriDoubCleRss(Chainage.ErrEtape1);
 				Util.NbEnrTtAnoPmsi(Chainage.LogEtape1, nbLus1, nbEcrits1, nbLus2, nbEcrits2);
 				// With no records written by the duplicate sort, the "no error" result is logged
@@ -516,18 +480,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 				Util.Suppr(fichierSortie);
 				ecrivain.WriteLine("F " + fichierEntree + ",(A8,X9,A6,A2),HDR=(0)");
 				ecrivain.WriteLine("S SORT FIELDS=(1,8,CH,A,9,6,ZD,A,22,20,CH,A) " + fichierSortie + ",SIZE=E30000000,WORK=2");
-				StreamWriter ecrivainOutfil = ecrivain;
-				object[] morceaux = new object[9];
-				morceaux[0] = "O OUTFIL FNAMES=/";
-				morceaux[1] = '"';
-				morceaux[2] = "INPUT";
-				morceaux[3] = '"';
-				morceaux[4] = "/,HDR1=(";
-				morceaux[5] = '"';
-				morceaux[6] = "FINFIL";
-				morceaux[7] = '"';
-				morceaux[8] = "),FTOV,TRAN=ATOE";
-				ecrivainOutfil.WriteLine(string.Concat(morceaux));
+				ecrivain.WriteLine("O OUTFIL FNAMES=/\"INPUT\"/,HDR1=(\"FINFIL\"),FTOV,TRAN=ATOE");
 				// Records whose 15-character field at 28 holds one of these padded codes are left
 				// out of the first sort output.
 				ecrivain.WriteLine("     OMIT COND=(28,15,CH,EQ,C'AR            ',OR,28,15,CH,EQ,C'AS            ',OR,28,15,CH,EQ,C'VP            ',OR,28,15,CH,EQ,C'AP            ',OR,28,15,CH,EQ,C'APEI          ',OR,28,15,CH,EQ,C'FO            ',OR,28,15,CH,EQ,C'PH            ',OR,28,15,CH,EQ,C'PMJBN         ')");
@@ -566,18 +519,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 				Util.Suppr(fichierSortie);
 				ecrivain.WriteLine("F " + fichierEntree + ",(A8,X9,A6,A2),HDR=(0)");
 				ecrivain.WriteLine("S SORT FIELDS=(1,8,CH,A,9,6,ZD,A,22,20,CH,A) " + fichierSortie + ",SIZE=E30000000,WORK=2");
-				StreamWriter ecrivainOutfil = ecrivain;
-				object[] morceaux = new object[9];
-				morceaux[0] = "O OUTFIL FNAMES=/";
-				morceaux[1] = '"';
-				morceaux[2] = "INPUT";
-				morceaux[3] = '"';
-				morceaux[4] = "/,HDR1=(";
-				morceaux[5] = '"';
-				morceaux[6] = "FINFIL";
-				morceaux[7] = '"';
-				morceaux[8] = "),FTOV,TRAN=ATOE";
-				ecrivainOutfil.WriteLine(string.Concat(morceaux));
+				ecrivain.WriteLine("O OUTFIL FNAMES=/\"INPUT\"/,HDR1=(\"FINFIL\"),FTOV,TRAN=ATOE");
 				// Records with AR at 28 and P1 at 49 go to the duplicates file and are omitted
 				// from the main output by the matching OMIT condition below. The two conditions
 				// must stay identical.
@@ -643,18 +585,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 				// 15, and 20 at 18.
 				ecrivain.WriteLine("F " + fichierEntree + ",(A2,X7,A5,A3,A20),HDR=(0)");
 				ecrivain.WriteLine("S SORT FIELDS=(10,5,CH,A,15,3,CH,A,18,20,CH,A) " + fichierSortie + ",SIZE=E30000000,WORK=2");
-				StreamWriter ecrivainOutfil = ecrivain;
-				object[] morceaux = new object[9];
-				morceaux[0] = "O OUTFIL FNAMES=/";
-				morceaux[1] = '"';
-				morceaux[2] = "INPUT";
-				morceaux[3] = '"';
-				morceaux[4] = "/,HDR1=(";
-				morceaux[5] = '"';
-				morceaux[6] = "FINFIL";
-				morceaux[7] = '"';
-				morceaux[8] = "),FTOV,TRAN=ATOE";
-				ecrivainOutfil.WriteLine(string.Concat(morceaux));
+				ecrivain.WriteLine("O OUTFIL FNAMES=/\"INPUT\"/,HDR1=(\"FINFIL\"),FTOV,TRAN=ATOE");
 				// The output record keeps bytes 1 to 28, followed by 49 bytes starting at 45.
 				ecrivain.WriteLine("     OUTREC=(1,28,45,49,CRLF)");
 				ecrivain.WriteLine("     NODETAIL");
@@ -723,18 +654,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 				File.Delete(fichierSortie);
 				ecrivain.WriteLine("F " + fichierEntree + ",(A1,C10,A8,A6,X68),HDR=(0)");
 				ecrivain.WriteLine("S SORT FIELDS=(12,15,ZD,A,11,8,ZD,A,1,6,ZD,A,8,1,ZD,A) " + fichierSortie + ",SIZE=E30000000,WORK=2");
-				StreamWriter ecrivainOutfil = ecrivain;
-				object[] morceaux = new object[9];
-				morceaux[0] = "O OUTFIL FNAMES=/";
-				morceaux[1] = '"';
-				morceaux[2] = "INPUT";
-				morceaux[3] = '"';
-				morceaux[4] = "/,HDR1=(";
-				morceaux[5] = '"';
-				morceaux[6] = "FINFIL";
-				morceaux[7] = '"';
-				morceaux[8] = "),FTOV,TRAN=ATOE";
-				ecrivainOutfil.WriteLine(string.Concat(morceaux));
+				ecrivain.WriteLine("O OUTFIL FNAMES=/\"INPUT\"/,HDR1=(\"FINFIL\"),FTOV,TRAN=ATOE");
 				ecrivain.WriteLine("     OUTREC=(1,35,10,51X,CRLF)");
 				ecrivain.WriteLine("     NODETAIL");
 			}
@@ -768,18 +688,7 @@ namespace Quatevia.Pmsi.Paprica.Tri
 				Util.Suppr(fichierSortie);
 				ecrivain.WriteLine("F " + fichierEntree + ",(A8,X9,A6,X16),HDR=(0)");
 				ecrivain.WriteLine("S SORT FIELDS=(1,8,CH,A,9,6,ZD,A,16,22,CH,A) " + fichierSortie + ",SIZE=E30000000,WORK=2");
-				StreamWriter ecrivainOutfil = ecrivain;
-				object[] morceaux = new object[9];
-				morceaux[0] = "O OUTFIL FNAMES=/";
-				morceaux[1] = '"';
-				morceaux[2] = "INPUT";
-				morceaux[3] = '"';
-				morceaux[4] = "/,HDR1=(";
-				morceaux[5] = '"';
-				morceaux[6] = "FINFIL";
-				morceaux[7] = '"';
-				morceaux[8] = "),FTOV,TRAN=ATOE";
-				ecrivainOutfil.WriteLine(string.Concat(morceaux));
+				ecrivain.WriteLine("O OUTFIL FNAMES=/\"INPUT\"/,HDR1=(\"FINFIL\"),FTOV,TRAN=ATOE");
 				// The INCLUDE and OMIT conditions must stay identical, so that each record goes to
 				// exactly one of the two outputs.
 				ecrivain.WriteLine("     OUTFIL FNAMES=/" + fichierDoublons + "/,INCLUDE=(49,2,CH,EQ,C'ET',AND,53,5,CH,EQ,C'FINHP',AND,50,1,CH,EQ,C' ',AND,51,1,CH,EQ,C' ')");
