@@ -13,7 +13,7 @@ namespace App
         private const int SlotCount = 7;
         private static string[] ConvertedRecordTypes = new string[] { eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x81d6), eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x81e0) };
         private static string[] DateLimitedRecordTypes = new string[] { eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x81ea), eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x81f4) };
-        private static DateTime CutoffDate = new System.DateTime(0x7dc, 3, 1);
+        private static DateTime CutoffDate = new DateTime(2012, 3, 1);
 
         /// <summary>
         /// Reads Moteur.FichierRPSS line by line and routes each record to the output or reject
@@ -60,7 +60,7 @@ namespace App
                             // The record date is read as day at offset 170, month at 172 and year at
                             // 174 (four digits); a line shorter than 178 characters or with non-digits
                             // there throws and is rejected in the catch below.
-                            recordDate = new DateTime(System.Convert.ToInt32(line.Substring(0xae, 4)), System.Convert.ToInt32(line.Substring(0xac, 2)), System.Convert.ToInt32(line.Substring(0xaa, 2)));
+                            recordDate = new DateTime(Convert.ToInt32(line.Substring(174, 4)), Convert.ToInt32(line.Substring(172, 2)), Convert.ToInt32(line.Substring(170, 2)));
                             // Converted types dated before the cutoff are rewritten into the current
                             // layout; those on or after it are copied unchanged.
                             if (recordDate < CutoffDate)
@@ -86,7 +86,7 @@ namespace App
                         }
                         else if (dateLimitedTypes.Contains(line.Substring(0, 3)))
                         {
-                            recordDate = new DateTime(System.Convert.ToInt32(line.Substring(0xae, 4)), System.Convert.ToInt32(line.Substring(0xac, 2)), System.Convert.ToInt32(line.Substring(0xaa, 2)));
+                            recordDate = new DateTime(Convert.ToInt32(line.Substring(174, 4)), Convert.ToInt32(line.Substring(172, 2)), Convert.ToInt32(line.Substring(170, 2)));
                             // Date-limited types are the mirror case: they are kept only when dated
                             // before the cutoff and rejected from the cutoff onwards.
                             if (recordDate >= CutoffDate)
@@ -152,9 +152,9 @@ namespace App
             string result = eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x8152);
             try
             {
-                first = line.Substring(0x5f, 8).Trim();
-                second = line.Substring(0x73, 8).Trim();
-                third = line.Substring(0xdd, 8).Trim();
+                first = line.Substring(95, 8).Trim();
+                second = line.Substring(115, 8).Trim();
+                third = line.Substring(221, 8).Trim();
                 // string.Compare here is culture-sensitive and case-sensitive, so equality follows
                 // the current culture's rules.
                 if ((((first != string.Empty) && (second != string.Empty)) && (third != string.Empty)) && ((string.Compare(first, second) == 0) && (string.Compare(second, third) == 0)))
@@ -185,18 +185,18 @@ namespace App
             codes = "";
             try
             {
-                string block = line.Substring(0x94, 0x38);
-                int blockLength = 0x38;
+                string block = line.Substring(148, SlotCount * SlotLength);
+                int blockLength = SlotCount * SlotLength;
                 int position = 0;
                 while (position < blockLength)
                 {
-                    string code = block.Substring(position, 8);
+                    string code = block.Substring(position, SlotLength);
                     if (code != eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x815e))
                     {
                         count = count + 1;
                         codes = codes + code;
                     }
-                    position += 8;
+                    position += SlotLength;
                 }
             }
             catch
@@ -225,15 +225,15 @@ namespace App
                 }
                 // Keeps characters 3 to 141 (139 long), then the eight characters at 182, then the
                 // 32 characters starting at 150.
-                result = result + line.Substring(3, 0x8b);
-                result = result + line.Substring(0xb6, 8);
-                result = result + line.Substring(150, 0x20);
-                firstCount = System.Convert.ToInt32(line.Substring(0x94, 1));
-                secondCount = System.Convert.ToInt32(line.Substring(0x95, 1));
+                result = result + line.Substring(3, 139);
+                result = result + line.Substring(182, 8);
+                result = result + line.Substring(150, 32);
+                firstCount = Convert.ToInt32(line.Substring(148, 1));
+                secondCount = Convert.ToInt32(line.Substring(149, 1));
                 // The two single-digit counts at 148 and 149 say how many eight-character slots
                 // follow offset 182; those are skipped. Example: counts 2 and 1 resume the copy at
                 // 182 + 24 = 206.
-                result = result + line.Substring(0xb6 + (8 * (firstCount + secondCount)));
+                result = result + line.Substring(182 + (SlotLength * (firstCount + secondCount)));
             }
             catch (Exception)
             {
@@ -251,7 +251,7 @@ namespace App
             result = "";
             try
             {
-                DateTime recordDate = new System.DateTime(System.Convert.ToInt32(line.Substring(0xae, 4)), System.Convert.ToInt32(line.Substring(0xac, 2)), System.Convert.ToInt32(line.Substring(170, 2)));
+                DateTime recordDate = new DateTime(Convert.ToInt32(line.Substring(174, 4)), Convert.ToInt32(line.Substring(172, 2)), Convert.ToInt32(line.Substring(170, 2)));
                 if (recordDate < CutoffDate)
                 {
                     result = line;
@@ -266,13 +266,13 @@ namespace App
                     {
                         result = eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x81b8);
                     }
-                    result = result + line.Substring(3, 0x8b);
+                    result = result + line.Substring(3, 139);
                     // A fixed filler takes the place of the count and slot data that the older
                     // layout carries at this point.
                     result = result + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x81c2);
-                    result = result + line.Substring(150, 0x20);
-                    result = result + line.Substring(0x8e, 8);
-                    result = result + line.Substring(0xb6);
+                    result = result + line.Substring(150, 32);
+                    result = result + line.Substring(142, 8);
+                    result = result + line.Substring(182);
                 }
             }
             catch (Exception)

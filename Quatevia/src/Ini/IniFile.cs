@@ -32,8 +32,8 @@ namespace Ini
         {
             // Values longer than the 255-character buffer come back truncated; a missing key
             // yields an empty string.
-            StringBuilder returnBuilder = new StringBuilder(0xff);
-            GetPrivateProfileString(Section, Key, "", returnBuilder, 0xff, this.path);
+            StringBuilder returnBuilder = new StringBuilder(255);
+            GetPrivateProfileString(Section, Key, "", returnBuilder, 255, this.path);
             return returnBuilder.ToString();
         }
     }
