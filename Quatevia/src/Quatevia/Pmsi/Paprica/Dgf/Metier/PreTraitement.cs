@@ -92,12 +92,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 
 		public static bool FiltrerFichierRPSS()
 		{
-			long num = 0L;
 			Suivi.Renseigne(StringResources.StringLookup.ynjP2KCq8(31114), Cursors.WaitCursor);
-			num = PreTraitement.CreerFicRPSSFiltre();
+			long nbRejets = PreTraitement.CreerFicRPSSFiltre();
 			// A result of -1 means no record was read; a warning is shown but processing still
 			// continues, with convention entry disabled.
-			if (num == -1L)
+			if (nbRejets == -1L)
 			{
 				Moteur.AfficherSaisieConventions = false;
 				Suivi.Renseigne(StringResources.StringLookup.ynjP2KCq8(31182), Cursors.Default);
@@ -105,15 +104,10 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 			}
 			// A positive count means some records were rejected; the user sees the reject file and
 			// can stop processing by answering No.
-			if (num > 0L)
+			if (nbRejets > 0L)
 			{
 				Utilite.Util.Affiche(RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(31354));
-				string text = string.Concat(new object[]
-				{
-					StringResources.StringLookup.ynjP2KCq8(31404),
-					num,
-					StringResources.StringLookup.ynjP2KCq8(31528)
-				});
+				string text = StringResources.StringLookup.ynjP2KCq8(31404) + nbRejets + StringResources.StringLookup.ynjP2KCq8(31528);
 				text += StringResources.StringLookup.ynjP2KCq8(31746);
 				text = text + Environment.NewLine + Environment.NewLine + StringResources.StringLookup.ynjP2KCq8(31860);
 				if (MessageBox.Show(text, StringResources.StringLookup.ynjP2KCq8(31962), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
@@ -127,50 +121,49 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 
 		public static long CreerFicRPSSFiltre()
 		{
-			long num = 0L;
-			long num2 = num;
-			long num3 = num;
-			long num4 = num;
-			int num5 = 0;
-			long num6 = 0L;
-			long num7 = 0L;
-			int num10;
-			int num12;
-			// These four counters receive the split statistics; only num11 is used afterwards, in
-			// the returned total.
-			int num11 = num10 = (num12 = num5);
+			long nbLus = 0L;
+			long nbGardes = 0L;
+			long nbRejetes = 0L;
+			long nbHorsPeriode = 0L;
+			long nbErrFormat = 0L;
+			// These four counters receive the split statistics; only nbLignesRejetees is used
+			// afterwards, in the returned total.
+			int nbLignes;
+			int nbLignesEcrites;
+			int nbLignesRejetees;
+			int nbLignesVides;
 			Any2ansi any2ansi = new Any2ansi();
 			CtlRPSS ctlRPSS = new CtlRPSS();
-			string str = RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32116);
-			string str2 = RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32148);
-			string empty;
+			string fichierControle = RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32116);
+			string fichierAnsi = RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32148);
+			string option;
 			try
 			{
-				string text = RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32182);
-				string text2 = RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32208);
-				empty = StringResources.StringLookup.ynjP2KCq8(32266);
-				RpssFileSplitter.SplitFile(text, text2, out num12, out num10, out num11, out num5);
-				// The counters passed by reference are filled by the coherence check: num4 is
-				// tested for zero, num2 is added to the total, and num6 and num7 are stored as
-				// error counts.
-				ctlRPSS.ctlCoherRPSS(text, str, RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32280), Moteur.ChaineNoFiness, empty, Convert.ToInt32(Moteur.ChainePeriode), Convert.ToInt32(Moteur.ChaineAnnee), ref num4, ref num3, ref num2, ref num6, ref num7);
-				Moteur.NbRPSSErrHorsPeriode = num6;
-				Moteur.NbRPSSErrFormat = num7;
+				string fichierDecoupe = RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32182);
+				string fichierRejets = RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32208);
+				option = StringResources.StringLookup.ynjP2KCq8(32266);
+				RpssFileSplitter.SplitFile(fichierDecoupe, fichierRejets, out nbLignes, out nbLignesEcrites, out nbLignesRejetees, out nbLignesVides);
+				// The counters passed by reference are filled by the coherence check: nbLus is
+				// tested for zero, nbRejetes is added to the total, and nbHorsPeriode and nbErrFormat
+				// are stored as error counts.
+				ctlRPSS.ctlCoherRPSS(fichierDecoupe, fichierControle, RepAppli.Wks + StringResources.StringLookup.ynjP2KCq8(32280), Moteur.ChaineNoFiness, option, Convert.ToInt32(Moteur.ChainePeriode), Convert.ToInt32(Moteur.ChaineAnnee), ref nbLus, ref nbGardes, ref nbRejetes, ref nbHorsPeriode, ref nbErrFormat);
+				Moteur.NbRPSSErrHorsPeriode = nbHorsPeriode;
+				Moteur.NbRPSSErrFormat = nbErrFormat;
 				// Output goes through ANSI conversion and then normalisation into the filtered
 				// file; the order matters because each step reads the previous step's output.
-				any2ansi.any2ansi(str, str2);
-				Utilite.Util.MiseEnNormalisation(str2, Moteur.FichierRPSSFiltre, StringResources.StringLookup.ynjP2KCq8(32330));
+				any2ansi.any2ansi(fichierControle, fichierAnsi);
+				Utilite.Util.MiseEnNormalisation(fichierAnsi, Moteur.FichierRPSSFiltre, StringResources.StringLookup.ynjP2KCq8(32330));
 			}
 			catch
 			{
 				throw;
 			}
-			if (num4 == 0L)
+			if (nbLus == 0L)
 			{
 				return -1L;
 			}
 			// Rejected count, for example 3 from the check plus 2 from the split gives 5.
-			return num2 + (long)num11;
+			return nbRejetes + nbLignesRejetees;
 		}
 
 		/// <summary>
