@@ -15,27 +15,27 @@ namespace AnonymousCounting
 		public static bool CountDistinctAnonymousNumbers()
 		{
 			Hashtable hashtable = null;
-			string text;
-			int num;
-			string text3;
-			string text5;
+			string ligne;
+			int numLigne;
+			string numAnonyme;
+			string message;
 			try
 			{
 				hashtable = new Hashtable();
 				using (StreamReader streamReader = new StreamReader(Quatevia.Pmsi.Paprica.Dgf.Metier.Moteur.FichierAno, Encoding.Default))
 				{
-					num = 0;
-					while ((text = streamReader.ReadLine()) != null)
+					numLigne = 0;
+					while ((ligne = streamReader.ReadLine()) != null)
 					{
-						num++;
+						numLigne++;
 						// The key is the 17 characters starting at position 40; a shorter line
 						// throws and the whole count fails.
-						text3 = text.Substring(40, 17);
-						if (!hashtable.ContainsKey(text3))
+						numAnonyme = ligne.Substring(40, 17);
+						if (!hashtable.ContainsKey(numAnonyme))
 						{
 							// The first line number for each key is stored, but only the number of
 							// keys is used.
-							hashtable.Add(text3, num);
+							hashtable.Add(numAnonyme, numLigne);
 						}
 					}
 				}
@@ -44,9 +44,9 @@ namespace AnonymousCounting
 			}
 			catch (Exception ex)
 			{
-				text5 = StringResources.StringLookup.ynjP2KCq8(32596);
-				text5 = text5 + Environment.NewLine + Environment.NewLine + ex.Message;
-				MessageBox.Show(text5, StringResources.StringLookup.ynjP2KCq8(32800), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				message = StringResources.StringLookup.ynjP2KCq8(32596);
+				message = message + Environment.NewLine + Environment.NewLine + ex.Message;
+				MessageBox.Show(message, StringResources.StringLookup.ynjP2KCq8(32800), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return false;
 			}
 		}

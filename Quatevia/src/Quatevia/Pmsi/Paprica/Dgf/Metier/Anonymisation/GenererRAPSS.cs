@@ -11,8 +11,8 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.Anonymisation
     {
         public static bool AppelLibRapss()
         {
-            string path;
-            string str3;
+            string dateDebut;
+            string dateFin;
             // The configuration file sits in the startup folder, which is also passed to the
             // library, so both are read from the same place.
             IniFile file = new IniFile(RepAppli.Demarrage + Cst.Globales.fichierIni);
@@ -40,13 +40,13 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.Anonymisation
             file.IniWriteValue(StringResources.StringLookup.GetString(0x44DC), StringResources.StringLookup.GetString(0x44EE), Moteur.FichierTRA);
             file.IniWriteValue(StringResources.StringLookup.GetString(0x44FE), StringResources.StringLookup.GetString(0x4510), Moteur.FichierSTA);
             file.IniWriteValue(StringResources.StringLookup.GetString(0x4520), StringResources.StringLookup.GetString(0x4532), Moteur.FichierLEGTmp);
-            // Must run before the library call, which receives the folder and file names it
+            // Must run before the library call, which receives the two dates it
             // produces.
-            ControlerAnnee(out path, out str3);
+            ControlerAnnee(out dateDebut, out dateFin);
             // Status, period and year are strings converted with Convert.ToInt32, so a non-numeric
             // value throws before the library is called. Any non-zero return is reported as
             // failure.
-            if (AppelDllExternes.AppGenrapss(RepAppli.Demarrage, path, str3, Convert.ToInt32(Moteur.ChaineStatut), Moteur.ChaineNoFiness, Convert.ToInt32(Moteur.ChainePeriode), Convert.ToInt32(Moteur.ChaineAnnee)) != 0)
+            if (AppelDllExternes.AppGenrapss(RepAppli.Demarrage, dateDebut, dateFin, Convert.ToInt32(Moteur.ChaineStatut), Moteur.ChaineNoFiness, Convert.ToInt32(Moteur.ChainePeriode), Convert.ToInt32(Moteur.ChaineAnnee)) != 0)
             {
                 return false;
             }
@@ -54,36 +54,35 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.Anonymisation
         }
 
         /// <summary>
-        /// Builds the folder and file names for the chosen year; the file name is the period's
-        /// entry from the table followed by the year.
+        /// Builds the start and end dates of the extraction that the library receives, for the
+        /// chosen year; the end date is the period's entry from the table followed by the year.
         /// </summary>
-        private static void ControlerAnnee(out string cheminRepTableau, out string nomTableauFichier)
+        private static void ControlerAnnee(out string dateDebut, out string dateFin)
         {
             // The table is filled only for one year value. For any other year it stays null and
             // the last line throws.
-            string[] strArray = null;
+            string[] tablePeriodes = null;
             if (Moteur.ChaineAnnee == StringResources.StringLookup.GetString(0x4542))
             {
                 // Thirteen entries, indexed directly by the period, so periods 0 to 12 are
                 // accepted; 13 or more throws out of range.
-                string[] strArray2 = new string[13];
-                strArray2[0] = StringResources.StringLookup.GetString(0x454E);
-                strArray2[1] = StringResources.StringLookup.GetString(0x455A);
-                strArray2[2] = StringResources.StringLookup.GetString(0x4566);
-                strArray2[3] = StringResources.StringLookup.GetString(0x4572);
-                strArray2[4] = StringResources.StringLookup.GetString(0x457E);
-                strArray2[5] = StringResources.StringLookup.GetString(0x458A);
-                strArray2[6] = StringResources.StringLookup.GetString(0x4596);
-                strArray2[7] = StringResources.StringLookup.GetString(0x45A2);
-                strArray2[8] = StringResources.StringLookup.GetString(0x45AE);
-                strArray2[9] = StringResources.StringLookup.GetString(0x45BA);
-                strArray2[10] = StringResources.StringLookup.GetString(0x45C6);
-                strArray2[11] = StringResources.StringLookup.GetString(0x45D2);
-                strArray2[12] = StringResources.StringLookup.GetString(0x45DE);
-                strArray = strArray2;
+                tablePeriodes = new string[13];
+                tablePeriodes[0] = StringResources.StringLookup.GetString(0x454E);
+                tablePeriodes[1] = StringResources.StringLookup.GetString(0x455A);
+                tablePeriodes[2] = StringResources.StringLookup.GetString(0x4566);
+                tablePeriodes[3] = StringResources.StringLookup.GetString(0x4572);
+                tablePeriodes[4] = StringResources.StringLookup.GetString(0x457E);
+                tablePeriodes[5] = StringResources.StringLookup.GetString(0x458A);
+                tablePeriodes[6] = StringResources.StringLookup.GetString(0x4596);
+                tablePeriodes[7] = StringResources.StringLookup.GetString(0x45A2);
+                tablePeriodes[8] = StringResources.StringLookup.GetString(0x45AE);
+                tablePeriodes[9] = StringResources.StringLookup.GetString(0x45BA);
+                tablePeriodes[10] = StringResources.StringLookup.GetString(0x45C6);
+                tablePeriodes[11] = StringResources.StringLookup.GetString(0x45D2);
+                tablePeriodes[12] = StringResources.StringLookup.GetString(0x45DE);
             }
-            cheminRepTableau = StringResources.StringLookup.GetString(0x45EA) + Moteur.ChaineAnnee;
-            nomTableauFichier = strArray[Convert.ToInt32(Moteur.ChainePeriode)] + Moteur.ChaineAnnee;
+            dateDebut = StringResources.StringLookup.GetString(0x45EA) + Moteur.ChaineAnnee;
+            dateFin = tablePeriodes[Convert.ToInt32(Moteur.ChainePeriode)] + Moteur.ChaineAnnee;
         }
     }
 }
