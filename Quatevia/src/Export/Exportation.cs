@@ -10,19 +10,12 @@ namespace Export
     public class Exportation
     {
         /// <summary>
-        /// Collects file paths through AjoutExport and builds one archive in GenereExport; the
-        /// three value fields are set only in the constructor.
+        /// Collects file paths through AjoutExport and builds one archive in GenereExport.
         /// </summary>
         private GestionArchivePop.ePOPArchive archive;
-        private string firstValue;
-        private string secondValue;
-        private string thirdValue;
 
         public Exportation()
         {
-            this.firstValue = string.Empty;
-            this.secondValue = string.Empty;
-            this.thirdValue = string.Empty;
             this.archive = new ePOPArchive();
         }
 
@@ -70,18 +63,18 @@ namespace Export
                 this.archive.NbPartiesArchive = eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x83a8);
                 this.archive.NumeroArchive = eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x83ae);
                 this.archive.DatafileName = eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x83b4);
-                string str5 = RepAppli.Wks + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x83c8);
+                string repertoireTemporaire = RepAppli.Wks + eHOqwodf4EKBS36rPl.k757NcTnakLvFitAU3.ynjP2KCq8(0x83c8);
                 // The temporary folder is emptied when it exists so files from an earlier build do
                 // not enter this archive.
-                if (!Directory.Exists(str5))
+                if (!Directory.Exists(repertoireTemporaire))
                 {
-                    Directory.CreateDirectory(str5);
+                    Directory.CreateDirectory(repertoireTemporaire);
                 }
                 else
                 {
-                    Util.SupprimeFichiers(str5);
+                    Util.SupprimeFichiers(repertoireTemporaire);
                 }
-                this.archive.RepertoireTemporaire = str5;
+                this.archive.RepertoireTemporaire = repertoireTemporaire;
                 this.archive.ArchiveID = Moteur.ChaineSignatureDatim;
                 // A build that returns false only shows a message; GenereExport itself returns
                 // normally, so CreaZipEpop3 still reports true.
