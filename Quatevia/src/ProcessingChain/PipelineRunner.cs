@@ -7,7 +7,7 @@ namespace ProcessingChain
 {
     internal class PipelineRunner
     {
-        public static bool CheckPrerequisites()
+        public static bool RunStep1()
         {
             // Error logging for step 1 is set up before sorting starts.
             Util.GestionLogErrEtape1();
@@ -25,16 +25,16 @@ namespace ProcessingChain
             }
             // Merging and step 1 run only after both sorts succeed, and a missing result file
             // stops the chain.
-            string folder = PreparerFichierHospital();
-            if (!Util.ExisteFichier(folder))
+            string fichierHospital = PreparerFichierHospital();
+            if (!Util.ExisteFichier(fichierHospital))
             {
-                MessageBox.Show("Le fichier hospital est vide.", "Ex\x00e9cution ARH", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Le fichier hospital est vide.", "Exécution ARH", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return false;
             }
             return true;
         }
 
-        public static bool RunExternalSteps()
+        public static bool RunStep2()
         {
             if (!Trier.TriAnoPmsi(FicAppli.Chainage.LogEtape1, FicAppli.Chainage.ErrEtape1))
             {
@@ -45,7 +45,7 @@ namespace ProcessingChain
             // calls must stay in this order.
             if (!AppelDllExternes.AppEtap2(RepAppli.Demarrage, Moteur.ChaineRacineNomTraitement, FicAppli.Chainage.LogEtape1, FicAppli.Chainage.ErrEtape1))
             {
-                MessageBox.Show("Erreurs dans les fichiers LOG/ERR : copiez les fichiers fmd ASIP se trouvant dans le repertoire ASIP pour l'utilitaire 1 \n\ndans le r\x00e9pertoire\n\r\n" + RepAppli.Demarrage, "Erreurs ANO", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Erreurs dans les fichiers LOG/ERR : copiez les fichiers fmd ASIP se trouvant dans le repertoire ASIP pour l'utilitaire 1 \n\ndans le répertoire\n\r\n" + RepAppli.Demarrage, "Erreurs ANO", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return false;
             }
             return true;
@@ -53,13 +53,11 @@ namespace ProcessingChain
 
         public static string PreparerFichierHospital()
         {
-            string nomFic = string.Empty;
             // The log file and the error file are both merged before step 1, which receives the
             // error file.
             Util.FusionAnohHospp(FicAppli.Chainage.LogEtape1);
             Util.FusionAnohHospp(FicAppli.Chainage.ErrEtape1);
-            nomFic = AppelDllExternes.AppEtap1(RepAppli.Demarrage, RepAppli.Wks, FicAppli.Chainage.ErrEtape1);
-            return nomFic;
+            return AppelDllExternes.AppEtap1(RepAppli.Demarrage, RepAppli.Wks, FicAppli.Chainage.ErrEtape1);
         }
     }
 }

@@ -46,8 +46,8 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.Public
         /// </summary>
         public static bool Lancer()
         {
-            if (!PipelineRunner.CheckPrerequisites()) return false;
-            if (!PipelineRunner.RunExternalSteps()) return false;
+            if (!PipelineRunner.RunStep1()) return false;
+            if (!PipelineRunner.RunStep2()) return false;
             try
             {
                 CoherSeq.Controler();
