@@ -11,7 +11,7 @@ namespace Ini
         public string path;
 
         [DllImport("kernel32")]
-        private static extern long WritePrivateProfileString(string p0, string p1, string p2, string p3);
+        private static extern long WritePrivateProfileString(string lpAppName, string lpKeyName, string lpString, string lpFileName);
 
         public IniFile(string INIPath)
         {
@@ -26,7 +26,7 @@ namespace Ini
         }
 
         [DllImport("kernel32")]
-        private static extern int GetPrivateProfileString(string p0, string p1, string p2, StringBuilder p3, int p4, string p5);
+        private static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, StringBuilder lpReturnedString, int nSize, string lpFileName);
 
         public string IniReadValue(string Section, string Key)
         {

@@ -11,8 +11,8 @@ namespace any2csv
         /// the stack is corrupted.
         /// </summary>
         [DllImport("any2csv.dll", EntryPoint = "any2csv", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int any2csv(string p, string q,
-                                          string r, string s);
+        private static extern int any2csv(string sNomFicEnt, string sFicOut,
+                                          string sNomRepOut, string sFic_Fmt);
 
         /// <summary>
         /// Returns the native library's integer result unchanged; callers interpret it.
