@@ -8,11 +8,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
 {
     public class UtilBDD
     {
-        private AccesBD p;
+        private AccesBD accesBD;
 
         public UtilBDD()
         {
-            p = new AccesBD(Moteur.ChaineProviderBddPaprica);
+            accesBD = new AccesBD(Moteur.ChaineProviderBddPaprica);
         }
 
         public bool VerifierTableNonVide(string nomTable)
@@ -28,7 +28,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier
             string msg;
             try
             {
-                dataTable = p.doREQ_SEL_DT("select count(*) from " + nomTable, "SEL_COUNT_TABLE");
+                dataTable = accesBD.doREQ_SEL_DT("select count(*) from " + nomTable, "SEL_COUNT_TABLE");
                 // A count of zero, or no row returned, both report the table as empty.
                 if (dataTable.Rows.Count > 0 && Convert.ToInt32(dataTable.Rows[0][0]) > 0)
                 {

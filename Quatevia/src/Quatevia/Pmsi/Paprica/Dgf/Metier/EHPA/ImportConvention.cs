@@ -20,11 +20,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
        /// <summary>
        /// One connection is shared by every query in the instance.
        /// </summary>
-       private AccesBD bk; 
+       private AccesBD accesBD; 
         public ImportConvention()
         {
             //Creation d'une connexion
-            bk = new AccesBD(Moteur.ChaineProviderBddPaprica);
+            accesBD = new AccesBD(Moteur.ChaineProviderBddPaprica);
         }
         #endregion
         #region Méthode du module de récupération automatique
@@ -52,11 +52,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
         /// </summary>
         public static bool CreerFicCsvConvEHPA()
         {
-            any2csv.AnyToCsv os = new any2csv.AnyToCsv();
+            any2csv.AnyToCsv convertisseur = new any2csv.AnyToCsv();
             string ks;
             try
             {
-                os.lance_any2csv(FicAppli.ConvEHPA.ficImportEpure, FicAppli.ConvEHPA.nomFicCsvImportConvEHPA, RepAppli.Fmt, FicAppli.ConvEHPA.ficFmtConvEHPA);
+                convertisseur.lance_any2csv(FicAppli.ConvEHPA.ficImportEpure, FicAppli.ConvEHPA.nomFicCsvImportConvEHPA, RepAppli.Fmt, FicAppli.ConvEHPA.ficFmtConvEHPA);
                 return true;
             }
             catch (Exception e)
@@ -71,12 +71,12 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
         public bool CreerTableImportConvEHPA()
         {
             // Creation d'une requete
-            bk.doREQ_ACT("delete from differences");
+            accesBD.doREQ_ACT("delete from differences");
             string ms;
             try
             {
                 // importe le csv dans la base
-                if (bk.ImporterFichier(FicAppli.ConvEHPA.ficCsvImportConvEHPA, "ecr_import", Cst.Globales.baseAccess))
+                if (accesBD.ImporterFichier(FicAppli.ConvEHPA.ficCsvImportConvEHPA, "ecr_import", Cst.Globales.baseAccess))
                 {
                     return true;
                 }
@@ -102,7 +102,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
         
         /// <summary>
         /// The steps run in order and the method stops at the first one that returns false; that
-        /// step has already shown its own message. The differences check at 122 depends on the
+        /// step has already shown its own message. The differences check depends on the
         /// preceding steps having filled that table.
         /// </summary>
         public bool GenererTableCONV_EHPA()
@@ -151,7 +151,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
             {
                 if (this.RenseignerTableCONV_EHPA())
                 {
-                    bk.doREQ_ACT("drop table table_import");
+                    accesBD.doREQ_ACT("drop table table_import");
                 }
             }
             else
@@ -170,10 +170,10 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
             try
             {
                 //petit rustine pour regler le probleme des supplement pef du spess 
-                bk.doREQ_ACT("update ehpa_convention_2017 set ehpa_convention_2017.ehpad=0 WHERE ehpa_convention_2017.id_type_etablissement=2");
+                accesBD.doREQ_ACT("update ehpa_convention_2017 set ehpa_convention_2017.ehpad=0 WHERE ehpa_convention_2017.id_type_etablissement=2");
 
                 //petit rustine pour regler le probleme des montants pour les gir
-                bk.doREQ_ACT("update ehpa_convention_2017 set ehpa_convention_2017.montant = (select montant/7.35  from ehpa_convention_2017 where ehpa_convention_2017.id_type_etablissement =2 and ehpa_convention_2017.classe_ressource = 'T1' and ehpa_convention_2017.type_tarif = 'GIR1')  where ehpa_convention_2017.id_type_etablissement<>2");
+                accesBD.doREQ_ACT("update ehpa_convention_2017 set ehpa_convention_2017.montant = (select montant/7.35  from ehpa_convention_2017 where ehpa_convention_2017.id_type_etablissement =2 and ehpa_convention_2017.classe_ressource = 'T1' and ehpa_convention_2017.type_tarif = 'GIR1')  where ehpa_convention_2017.id_type_etablissement<>2");
                 return true;
             }
             catch (Exception exc)
@@ -187,7 +187,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
 
         public bool RenseignerTableCONV_EHPA()
         {
-            string ms, mr;
+            string mr;
             string req_info_CONV_EHPA;
             try
             {
@@ -195,9 +195,9 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                 // rows. Because select * is used, ehpa_convention_2017 must have the same columns
                 // in the same order as CONV_EHPA.
                 req_info_CONV_EHPA = "delete from CONV_EHPA";
-                bk.doREQ_ACT(req_info_CONV_EHPA);
+                accesBD.doREQ_ACT(req_info_CONV_EHPA);
                 req_info_CONV_EHPA = "insert into CONV_EHPA select * from ehpa_convention_2017";
-                bk.doREQ_ACT(req_info_CONV_EHPA);
+                accesBD.doREQ_ACT(req_info_CONV_EHPA);
                 return true;
             }
             catch (Exception e)
@@ -216,10 +216,10 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
             {
                 // This also clears differences before the load, but here the delete is inside the
                 // try block, so its failure is reported like the others.
-                bk.doREQ_ACT("delete from differences");
+                accesBD.doREQ_ACT("delete from differences");
 
                 // importe le csv dans la base
-                if (bk.ImporterFichier(FicAppli.ConvEHPA.ficCsvRenseigneConvEHPA, "ecr_import", Cst.Globales.baseAccess))
+                if (accesBD.ImporterFichier(FicAppli.ConvEHPA.ficCsvRenseigneConvEHPA, "ecr_import", Cst.Globales.baseAccess))
                 {
                     return true;
                 }
@@ -279,11 +279,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                
 
                 // Les erreurs d'un import précédent sont effacées.
-                bk.doREQ_ACT("delete from ERREURS");
+                accesBD.doREQ_ACT("delete from ERREURS");
 
                 // On récupére les numéros Finess des établissements EHPAD dans notre fichier.
                 req_info_CONV_EHPA = "select ID_FOURNISSEUR,CODE_EHPAD_EHPA,PEF,CAPACITE from table_import";
-                datatable = bk.doREQ_SEL_DT(req_info_CONV_EHPA, StringResources.StringLookup.ynjP2KCq8(38710));
+                datatable = accesBD.doREQ_SEL_DT(req_info_CONV_EHPA, StringResources.StringLookup.ynjP2KCq8(38710));
 
                 // Pour chaque ligne on véfifie le Numéro Finess de cette décision à l'aide de la clé de controle.
                 for (i = 0; i < datatable.Rows.Count; i++)
@@ -297,7 +297,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                         // Every table_import row with this identifier is copied into ERREURS, once:
                         // the later rows of the same identifier are skipped.
                         req_info_CONV_EHPA = "insert into ERREURS SELECT table_import.ID_FOURNISSEUR, table_import.CODE_EHPAD_EHPA, table_import.PEF, table_import.CAPACITE FROM table_import where ID_FOURNISSEUR = '" + EchapperSql(id_prov) + "'";
-                        bk.doREQ_ACT(req_info_CONV_EHPA);
+                        accesBD.doREQ_ACT(req_info_CONV_EHPA);
 
                         // On enregistre les mêmes lignes dans un fichier texte.
                         req_info_CONV_EHPA = "SELECT ERREURS.ID_FOURNISSEUR, ERREURS.CODE_EHPAD_EHPA, ERREURS.PEF, ERREURS.CAPACITE ";
@@ -305,7 +305,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                         // the log shows what was actually stored in the error table.
                         req_info_CONV_EHPA = req_info_CONV_EHPA + "FROM ERREURS WHERE ERREURS.ID_FOURNISSEUR = '" + EchapperSql(id_prov) + "'";
 
-                        datatable2 = bk.doREQ_SEL_DT(req_info_CONV_EHPA, StringResources.StringLookup.ynjP2KCq8(39022));
+                        datatable2 = accesBD.doREQ_SEL_DT(req_info_CONV_EHPA, StringResources.StringLookup.ynjP2KCq8(39022));
 
                         for (j = 0; j < datatable2.Rows.Count; j++)
                         {
@@ -370,11 +370,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
 
                 // This runs a select through the action call, so it produces no rows here. The
                 // lines logged come from the resource query below.
-                bk.doREQ_ACT(req_info_CONV_EHPA);
+                accesBD.doREQ_ACT(req_info_CONV_EHPA);
 
                 req_info_CONV_EHPA = Cst.Globales.ResourceManager.GetString("fichierErreurForfaitSoins5");
 
-                datatable = bk.doREQ_SEL_DT(req_info_CONV_EHPA, StringResources.StringLookup.ynjP2KCq8(40370));
+                datatable = accesBD.doREQ_SEL_DT(req_info_CONV_EHPA, StringResources.StringLookup.ynjP2KCq8(40370));
                 // Each row is written with four columns: identifier, code, PEF and capacity.
                 for (int i = 0; i < datatable.Rows.Count; i++)
                 {
@@ -440,11 +440,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
 
                 // On verifie si les dates de début de validité et celle de fin de validité sont au bon format.
                 reqMaj = "delete from Date_Err";
-                bk.doREQ_ACT(reqMaj);
+                accesBD.doREQ_ACT(reqMaj);
 
                 // Rows with badly formatted dates are read and logged here, before the rows with
                 // empty fields are deleted.
-                dataTable = bk.doREQ_SEL_DT(Cst.Globales.ResourceManager.GetString("insertionDate_ErrSql1"), Cst.Globales.ResourceManager.GetString("insertionDate_ErrSql2"));
+                dataTable = accesBD.doREQ_SEL_DT(Cst.Globales.ResourceManager.GetString("insertionDate_ErrSql1"), Cst.Globales.ResourceManager.GetString("insertionDate_ErrSql2"));
 
                 for (i = 0; i < dataTable.Rows.Count; i++)
                 {
@@ -455,11 +455,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                 // errors have been logged. Removing them here means the IsDate pass below never
                 // sees them.
                 reqMaj = "delete from table_import where DATE_DEBUT_VALIDITE IS NULL";
-                bk.doREQ_ACT(reqMaj);
+                accesBD.doREQ_ACT(reqMaj);
                 reqMaj = "delete from table_import where TXOCCPNCL IS NULL";
-                bk.doREQ_ACT(reqMaj);
+                accesBD.doREQ_ACT(reqMaj);
                 reqMaj = "delete from table_import where TXOCCPNCL = ''";
-                bk.doREQ_ACT(reqMaj);
+                accesBD.doREQ_ACT(reqMaj);
 
                 // On verifie que les dates lues sont des dates valides.
                 writer.WriteLine();
@@ -468,7 +468,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                 writer.WriteLine(StringResources.StringLookup.ynjP2KCq8(42342));
                 writer.WriteLine(StringResources.StringLookup.ynjP2KCq8(42492));
 
-                dataTable = bk.doREQ_SEL_DT(StringResources.StringLookup.ynjP2KCq8(42666), StringResources.StringLookup.ynjP2KCq8(42798));
+                dataTable = accesBD.doREQ_SEL_DT(StringResources.StringLookup.ynjP2KCq8(42666), StringResources.StringLookup.ynjP2KCq8(42798));
                 for (i = 0; i < dataTable.Rows.Count; i++)
                 {
                     dr = dataTable.Rows[i];
@@ -490,7 +490,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                         reqMaj = reqMaj + StringResources.StringLookup.ynjP2KCq8(42982) + EchapperSql(dr[1].ToString()) + StringResources.StringLookup.ynjP2KCq8(43018);
                         reqMaj = reqMaj + StringResources.StringLookup.ynjP2KCq8(43024) + EchapperSql(dr[2].ToString()) + StringResources.StringLookup.ynjP2KCq8(43050);
                         reqMaj = reqMaj + StringResources.StringLookup.ynjP2KCq8(43056) + EchapperSql(dr[3].ToString()) + StringResources.StringLookup.ynjP2KCq8(43082);
-                        bk.doREQ_ACT(reqMaj);
+                        accesBD.doREQ_ACT(reqMaj);
 
                         writer.WriteLine(StringResources.StringLookup.ynjP2KCq8(43088), dr[0].ToString(), dr[1].ToString(), dr[2].ToString(), dr[3].ToString());
                     }
@@ -509,13 +509,13 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                 condition = Cst.Globales.ResourceManager.GetString("verifierDonneesImportrequeteSql1_1");
                 condition += Cst.Globales.ResourceManager.GetString("verifierDonneesImportrequeteSql1_2");
                 reqMaj += condition;
-                bk.doREQ_ACT(reqMaj);
+                accesBD.doREQ_ACT(reqMaj);
 
-                // This must run before the delete at 480, otherwise the rows to log would already
+                // This must run before the delete below, otherwise the rows to log would already
                 // be gone.
                 reqMaj = Cst.Globales.ResourceManager.GetString("verifierDonneesImportrequeteSql2");
                 reqMaj += condition;
-                dataTable = bk.doREQ_SEL_DT(reqMaj, StringResources.StringLookup.ynjP2KCq8(44226));
+                dataTable = accesBD.doREQ_SEL_DT(reqMaj, StringResources.StringLookup.ynjP2KCq8(44226));
                 for (i = 0; i < dataTable.Rows.Count; i++)
                 {
                     dr = dataTable.Rows[i];
@@ -523,7 +523,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                 }
                 reqMaj = StringResources.StringLookup.ynjP2KCq8(44306);
                 reqMaj += condition;
-                bk.doREQ_ACT(reqMaj);
+                accesBD.doREQ_ACT(reqMaj);
 
                 // On verifie si les périodes de validé des forfaits ne se chevauchent pas.
                 writer.WriteLine();
@@ -535,7 +535,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                 writer.WriteLine(StringResources.StringLookup.ynjP2KCq8(44924));
 
                 // On recupére la liste des établissements 
-                dataTable2 = bk.doREQ_SEL_DT(Cst.Globales.ResourceManager.GetString("verifierDonneesImportrequeteSql3"), StringResources.StringLookup.ynjP2KCq8(45222));
+                dataTable2 = accesBD.doREQ_SEL_DT(Cst.Globales.ResourceManager.GetString("verifierDonneesImportrequeteSql3"), StringResources.StringLookup.ynjP2KCq8(45222));
 
                 // On parcour la liste des finess en comparant les dates de debut et fin de validité pour vérifier qu'il n'y a pas de chevauchement
                 for (i = 0; i < dataTable2.Rows.Count; i++)
@@ -551,7 +551,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
 
                     // This table replaces the previous one on each pass. Only the last one is
                     // disposed in finally.
-                    dataTable = bk.doREQ_SEL_DT(reqMaj, StringResources.StringLookup.ynjP2KCq8(45762));
+                    dataTable = accesBD.doREQ_SEL_DT(reqMaj, StringResources.StringLookup.ynjP2KCq8(45762));
 
                     // A single period cannot overlap anything, so comparisons start only when the
                     // identifier has two or more rows.
@@ -581,7 +581,7 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.EHPA
                                     reqMaj = reqMaj + Cst.Globales.ResourceManager.GetString("verifierDonneesImportreqMajSql5_2") + EchapperSql(date) + Cst.Globales.ResourceManager.GetString("verifierDonneesImportreqMajSql5_3");
                                     reqMaj = reqMaj + Cst.Globales.ResourceManager.GetString("verifierDonneesImportreqMajSql5_4") + EchapperSql(dr[StringResources.StringLookup.ynjP2KCq8(46064)].ToString()) + Cst.Globales.ResourceManager.GetString("verifierDonneesImportreqMajSql4_3");
                                     reqMaj = reqMaj + Cst.Globales.ResourceManager.GetString("verifierDonneesImportreqMajSql5_5") + EchapperSql(dr[StringResources.StringLookup.ynjP2KCq8(46124)].ToString()) + Cst.Globales.ResourceManager.GetString("verifierDonneesImportreqMajSql5_6");
-                                    bk.doREQ_ACT(reqMaj);
+                                    accesBD.doREQ_ACT(reqMaj);
 
                                     writer.WriteLine(Cst.Globales.ResourceManager.GetString("filessChevauchement_2"), dr[0].ToString(), dr[1].ToString(), dr[2].ToString(), dr[3].ToString());
                                 }

@@ -13,11 +13,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.RpssIni
     /// </summary>
     public class ImportFinessRPSS
     {
-        private AccesBD bk;
+        private AccesBD accesBD;
 
         public ImportFinessRPSS()
         {
-            bk = new AccesBD(Moteur.ChaineProviderBddPaprica);
+            accesBD = new AccesBD(Moteur.ChaineProviderBddPaprica);
         }
 
         /// <summary>
@@ -25,11 +25,11 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.RpssIni
         /// </summary>
         public bool ImporterFichierFINESSEHPA()
         {
-            any2csv.AnyToCsv os = new any2csv.AnyToCsv();
+            any2csv.AnyToCsv convertisseur = new any2csv.AnyToCsv();
             try
             {
-                if (os.lance_any2csv(Moteur.FichierRPSSFiltre, FicAppli.RPSS.nomFicCsvImportRPSSEHPA, RepAppli.Fmt, FicAppli.RPSS.ficFmtRPSSEHPA) == 0
-                    && bk.ImporterFichier(FicAppli.RPSS.ficCsvImportRPSSEHPA, "ecr_import", Cst.Globales.baseAccess))
+                if (convertisseur.lance_any2csv(Moteur.FichierRPSSFiltre, FicAppli.RPSS.nomFicCsvImportRPSSEHPA, RepAppli.Fmt, FicAppli.RPSS.ficFmtRPSSEHPA) == 0
+                    && accesBD.ImporterFichier(FicAppli.RPSS.ficCsvImportRPSSEHPA, "ecr_import", Cst.Globales.baseAccess))
                 {
                     return true;
                 }
@@ -54,15 +54,15 @@ namespace Quatevia.Pmsi.Paprica.Dgf.Metier.RpssIni
             StreamWriter writer = null;
             try
             {
-                bk.doREQ_ACT("delete from FINESS_EHPA");
-                datatable = bk.doREQ_SEL_DT("select distinct FINESS_EHPA from table_import where trim(FINESS_EHPA) <> ''", "FINESS_EHPA");
+                accesBD.doREQ_ACT("delete from FINESS_EHPA");
+                datatable = accesBD.doREQ_SEL_DT("select distinct FINESS_EHPA from table_import where trim(FINESS_EHPA) <> ''", "FINESS_EHPA");
                 writer = new StreamWriter(FicAppli.RPSS.ficLogErrFinessEHPA, false, Encoding.Default);
                 foreach (DataRow dr in datatable.Rows)
                 {
                     string finess = dr[0].ToString();
                     if (Finess.VerifierFiness(finess))
                     {
-                        bk.doREQ_ACT("insert into FINESS_EHPA (FINESS) values (?)", finess);
+                        accesBD.doREQ_ACT("insert into FINESS_EHPA (FINESS) values (?)", finess);
                     }
                     else
                     {
