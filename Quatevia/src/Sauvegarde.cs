@@ -26,7 +26,7 @@ public class Sauvegarde
         {
             // Clears or creates both staging folders first, so each archive holds only this run's
             // files; files left by a previous run are deleted here.
-            CreeReppertoire();
+            CreeRepertoire();
             SauvegarderFichSortieDivers();
             SauvegarderFichRetour();
             SauvegarderFichIndic();
@@ -176,7 +176,7 @@ public class Sauvegarde
     /// <summary>
     /// Both staging folders end up present and empty.
     /// </summary>
-    private static void CreeReppertoire()
+    private static void CreeRepertoire()
     {
         if (!Directory.Exists(RepAppli.WksSauvIn))
         {
@@ -206,7 +206,7 @@ public class Sauvegarde
         string chaineTemp = Moteur.ChaineRacineNomTraitement;
         string nomCheminFichier = RepAppli.WksSauvIn + chaineTemp;
 
-        // File.Copy without overwrite throws if the target exists; CreeReppertoire must run first
+        // File.Copy without overwrite throws if the target exists; CreeRepertoire must run first
         // to empty WksSauvIn.
         System.IO.File.Copy(Moteur.FichierRPSS, nomCheminFichier + FicAppli.Extensions.ficRPSSEntreeIni);
         System.IO.File.Copy(Moteur.FichierRPSSFiltreTrie, nomCheminFichier + FicAppli.Extensions.ficRPSSEntree);

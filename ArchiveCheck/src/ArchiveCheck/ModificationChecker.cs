@@ -73,10 +73,10 @@ namespace ArchiveCheck
                 myCommand.ExecuteNonQuery();
 
                 #region Requête nb séjours              
-                String test = "DECLARE @nb int";
-                test = test + " SET @nb = (SELECT SUM(NB_RPSS) From TEMPOARCHIVE_SQLITE) ";
-                test = test + " SELECT @nb ";
-                myCommand.CommandText = test;
+                String sReqNbRpss = "DECLARE @nb int";
+                sReqNbRpss = sReqNbRpss + " SET @nb = (SELECT SUM(NB_RPSS) From TEMPOARCHIVE_SQLITE) ";
+                sReqNbRpss = sReqNbRpss + " SELECT @nb ";
+                myCommand.CommandText = sReqNbRpss;
 
                 // The counter is zeroed before the query, so a failing query leaves 0 and not a
                 // stale value.

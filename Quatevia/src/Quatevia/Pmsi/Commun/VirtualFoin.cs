@@ -8,8 +8,8 @@ namespace Quatevia.Pmsi.Commun
 {
     public class VirtualFoin
     {
-        private static string folder;
-        private static string folder2;
+        private static string fichierImage;
+        private static string repertoireFoin;
 
         /// <summary>
         /// The working folder lives under the user's roaming application data, so each user gets a
@@ -17,7 +17,7 @@ namespace Quatevia.Pmsi.Commun
         /// </summary>
         static VirtualFoin()
         {
-            folder2 = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\VirtualFoin";
+            repertoireFoin = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\VirtualFoin";
         }
 
         public static void MonteDisquetteFOIN()
@@ -29,7 +29,7 @@ namespace Quatevia.Pmsi.Commun
             TestMountDiskFoin();
         }
 
-        private static byte[] ext(string resourceName)
+        private static byte[] LireRessource(string resourceName)
         {
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
             BinaryReader binaryReader = null;
@@ -58,7 +58,7 @@ namespace Quatevia.Pmsi.Commun
             BinaryWriter binaryWriter = null;
             try
             {
-                fileStream = new FileStream(folder, FileMode.Create);
+                fileStream = new FileStream(fichierImage, FileMode.Create);
                 binaryWriter = new BinaryWriter(fileStream, Encoding.Default);
                 binaryWriter.Write(Resource1.Image);
             }
@@ -85,16 +85,16 @@ namespace Quatevia.Pmsi.Commun
         {
             try
             {
-                if (!Directory.Exists(folder2))
+                if (!Directory.Exists(repertoireFoin))
                 {
-                    Directory.CreateDirectory(folder2);
+                    Directory.CreateDirectory(repertoireFoin);
                 }
                 // The image path is set here because EcrireImage writes to this field.
-                folder = folder2 + "\\foin.img";
+                fichierImage = repertoireFoin + "\\foin.img";
                 EcrireImage();
                 // The mount result is the outcome of the external subst call run in the working
                 // folder.
-                return API16EtapeOutils.Exec("subst foinE:", folder2);
+                return API16EtapeOutils.Exec("subst foinE:", repertoireFoin);
             }
             catch
             {
@@ -106,8 +106,8 @@ namespace Quatevia.Pmsi.Commun
         {
             try
             {
-                folder = folder2 + "\\foin.img";
-                API16EtapeOutils.ExecSansRetour("subst foinE: /d", folder2);
+                fichierImage = repertoireFoin + "\\foin.img";
+                API16EtapeOutils.ExecSansRetour("subst foinE: /d", repertoireFoin);
             }
             catch
             {
@@ -116,9 +116,9 @@ namespace Quatevia.Pmsi.Commun
             finally
             {
                 // The image file is deleted even if the unmount command throws.
-                if (File.Exists(folder))
+                if (File.Exists(fichierImage))
                 {
-                    File.Delete(folder);
+                    File.Delete(fichierImage);
                 }
             }
         }
